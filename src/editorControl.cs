@@ -1,0 +1,7 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+public class editorControl : MonoBehaviour {
+	public GameObject floorObject;
+}

@@ -1,0 +1,44 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using Steamworks;
+
+public class lobbyGod : MonoBehaviour {
+	public bool host;
+	public bool inLobby;
+	public ulong current_lobbyID;
+	public List<CSteamID> fully_connected_ = new List<CSteamID>();
+	public bool dont_change_list;
+	public IEnumerator packet_repeater;
+	public List<string> AI_names_ = new List<string>();
+	public bool steam_started;
+
+	void Start () {
+		steam_started = SteamAPI.Init();
+	}
+
+	//the lobby's members, in the lobby's order, are the players.
+	public void rebuildPlayers(bool refresh){
+		if (dont_change_list){return;}
+		GameplayGod god = GetComponent<GameplayGod>();
+		god.lobby_members_.Clear();
+		god.lobby_names_.Clear();
+		CSteamID lobby = (CSteamID)current_lobbyID;
+		for (int i=0; i<SteamMatchmaking.GetNumLobbyMembers(lobby); i++){
+			CSteamID member = SteamMatchmaking.GetLobbyMemberByIndex(lobby, i);
+			god.lobby_members_.Add(member);
+			god.lobby_names_.Add(SteamFriends.GetFriendPersonaName(member));
+		}
+
+		if (Application.loadedLevelName != "CONNECT"){return;}
+		mainMenu_ctr menu = Camera.main.GetComponent<mainMenu_ctr>();
+		for (int i=0; i<god.lobby_names_.Count; i++){
+			menu.add_player_entry(god.lobby_names_[i], i, true);
+		}
+		for (int i=0; i<AI_names_.Count; i++){
+			menu.add_player_entry(AI_names_[i], i, false);
+		}
+	}
+	public void clearbotlist(){}
+	public void HOST_UPDATE_BOTLIST(bool toOne, CSteamID who){}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+public class morpher : MonoBehaviour {
+	public Texture2D snap_screenshot(GameObject creature){ return null; }
+}
