@@ -1,8 +1,17 @@
 using UnityEngine;
-using System.Collections;
-using System.Collections.Generic;
 
 public class new_unstable_EVENTS : MonoBehaviour {
-	public void startEvents(int stage){}
-	public void reset_blades(){}
+	public GameObject[] blades; //hazards: each stage starts one more
+
+	public void startEvents(int stage){
+		for (int i=0; i<blades.Length; i++){
+			blades[i].SetActive(i < stage);
+		}
+	}
+
+	public void reset_blades(){
+		foreach (GameObject blade in blades){
+			blade.SetActive(false);
+		}
+	}
 }
