@@ -39,6 +39,23 @@ public class lobbyGod : MonoBehaviour {
 			menu.add_player_entry(AI_names_[i], i, false);
 		}
 	}
-	public void clearbotlist(){}
-	public void HOST_UPDATE_BOTLIST(bool toOne, CSteamID who){}
+	public void clearbotlist(){
+		AI_names_.Clear();
+	}
+
+	//packet 34 = [34, count, then slot and kind per bot], to `who` or to everyone else
+	public void HOST_UPDATE_BOTLIST(bool toOne, CSteamID who){
+		string[] kinds = Camera.main.GetComponent<botSelectionControl>().botNames;
+		byte[] msg = new byte[1+AI_names_.Count*2];
+		msg[0] = (byte)AI_names_.Count;
+		for (int i=0; i<AI_names_.Count; i++){
+			msg[1+i*2] = (byte)i;
+			msg[2+i*2] = (byte)System.Array.IndexOf(kinds, AI_names_[i]);
+		}
+		if (toOne){
+			GetComponent<GameplayGod>().net_toOne(34, msg, true, who);
+		}else{
+			GetComponent<GameplayGod>().net_toAll(34, false, msg);
+		}
+	}
 }
