@@ -9,5 +9,13 @@ public class navmesh_point : MonoBehaviour {
 	public bool isClosed;
 	public bool on_open_list;
 	public GameObject my_parent;
-	public void refresh(){}
+
+	//back to unvisited, for the next search
+	public void refresh(){
+		isClosed = false;
+		on_open_list = false;
+		my_parent = null;
+		G_value = 0.0f;
+		F_value = 0.0f;
+	}
 }
