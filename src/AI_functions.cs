@@ -84,8 +84,7 @@ public class AI_functions : MonoBehaviour
 			}
 			
 			float node_dist = Vector3.Distance(node.transform.position,obj.transform.position);
-			// The estimate is measured from the current node, not from the neighbour.
-			float end_dist = Vector3.Distance(node.transform.position,endNode.transform.position);
+			float end_dist = Vector3.Distance(obj.transform.position,endNode.transform.position);
 			if(obj.GetComponent<navmesh_point>().on_open_list)
 			{
 				if(node.GetComponent<navmesh_point>().G_value + node_dist < obj.GetComponent<navmesh_point>().G_value)

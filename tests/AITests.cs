@@ -41,4 +41,11 @@ public class AITests {
 		Assert.True(corner);	// went round by the nodes, not straight
 		Assert.Equal(bot.target.position, bot.transform.position);
 	}
+
+	[Fact]
+	public void TakesShorterOfTwoRoutes() {
+		// node 2 is nearer the start, but the route by node 1 is shorter
+		GameObject[] n = Graph(new[] { Vector3.zero, new Vector3(5, 0, 3), new Vector3(-1, 0, 0), new Vector3(10, 0, 0) }, 0, 1, 1, 3, 0, 2, 2, 3);
+		Assert.Equal(new[] { n[1], n[3] }, Bot().get_shortest_path(n[3].transform.position));
+	}
 }
