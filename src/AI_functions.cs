@@ -21,8 +21,8 @@ public class AI_functions : MonoBehaviour
 		
 		nodes_to_refresh.Add(startNode);
 		startNode.GetComponent<navmesh_point>().G_value=0.0f;
-		// If the end node is never reached, first_on_back_trip keeps whatever it held from an
-		// earlier call.
+		// stays null if the end is never reached: no route
+		first_on_back_trip = null;
 		A_start_recurse(startNode);
 		
 		

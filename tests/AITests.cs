@@ -48,4 +48,12 @@ public class AITests {
 		GameObject[] n = Graph(new[] { Vector3.zero, new Vector3(5, 0, 3), new Vector3(-1, 0, 0), new Vector3(10, 0, 0) }, 0, 1, 1, 3, 0, 2, 2, 3);
 		Assert.Equal(new[] { n[1], n[3] }, Bot().get_shortest_path(n[3].transform.position));
 	}
+
+	[Fact]
+	public void UnreachableEndGivesNoRoute() {
+		GameObject[] n = Graph(new[] { Vector3.zero, new Vector3(5, 0, 0), new Vector3(0, 0, 9) }, 0, 1);
+		AI_functions ai = Bot();
+		Assert.Equal(new[] { n[1] }, ai.get_shortest_path(n[1].transform.position));
+		Assert.Empty(ai.get_shortest_path(n[2].transform.position));
+	}
 }
