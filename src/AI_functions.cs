@@ -21,8 +21,8 @@ public class AI_functions : MonoBehaviour
 		
 		nodes_to_refresh.Add(startNode);
 		startNode.GetComponent<navmesh_point>().G_value=0.0f;
-		// If the end node is never reached, first_on_back_trip keeps whatever it held from an
-		// earlier call.
+		// stays null if the end is never reached: no route
+		first_on_back_trip = null;
 		A_start_recurse(startNode);
 		
 		
@@ -84,8 +84,7 @@ public class AI_functions : MonoBehaviour
 			}
 			
 			float node_dist = Vector3.Distance(node.transform.position,obj.transform.position);
-			// The estimate is measured from the current node, not from the neighbour.
-			float end_dist = Vector3.Distance(node.transform.position,endNode.transform.position);
+			float end_dist = Vector3.Distance(obj.transform.position,endNode.transform.position);
 			if(obj.GetComponent<navmesh_point>().on_open_list)
 			{
 				if(node.GetComponent<navmesh_point>().G_value + node_dist < obj.GetComponent<navmesh_point>().G_value)
