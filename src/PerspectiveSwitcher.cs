@@ -3,5 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 
 public class PerspectiveSwitcher : MonoBehaviour {
-	public void Switch(){}
+	// toggles the camera between perspective and orthographic
+	public void Switch(){
+		Camera cam = GetComponent<Camera> ();
+		cam.orthographic = !cam.orthographic;
+	}
 }
