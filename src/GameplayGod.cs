@@ -530,6 +530,11 @@ public class GameplayGod : MonoBehaviour {
 				GetComponent<Map_Control>().scores[packet[2]] = packet[3];
 				pregame_fade.GetComponent<pregame_fade_scr>().updateScores(GetComponent<Map_Control>().scores);
 				break;
+
+				case 9: //a diver reached a checkpoint
+				GetComponent<Map_Control>().scores[packet[2]] += 10;
+				pregame_fade.GetComponent<pregame_fade_scr>().updateScores(GetComponent<Map_Control>().scores);
+				break;
 			}
 		}else if (packet[0] == 15){ //update a game setting from the host
 			if (Application.loadedLevelName=="CONNECT"){
