@@ -807,6 +807,7 @@ public class GameplayGod : MonoBehaviour {
 			Debug.Log("BAD PACKET");
 			return;
 		}
+		Directory.CreateDirectory(temp_folder);
 		
 		StreamWriter writer = File.CreateText(temp_path);
 		writer.WriteLine((string)bf.Deserialize(memStream)); //contents

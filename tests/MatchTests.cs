@@ -1,0 +1,152 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Steamworks;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class MatchTests {
+	static readonly string sample = File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "data", "creature.tbxx"));
+	static saverLoader saver;
+	static Extra_Control extra;
+
+	// the scene plus what these jobs need: "jesus" with a snap camera, the breed scroll, the outro, two lobby entries
+	static void Build(string level, CSteamID me) {
+		Scene.Build(level, me);
+		GameObject jesus = new GameObject("jesus");
+		jesus.tag = "jesus";
+		saver = jesus.AddComponent<saverLoader>();
+		GameObject snap = new GameObject("snap");
+		jesus.AddComponent<morpher>().snapCam = snap.AddComponent<Camera>();
+		snap.AddComponent<screenshotTaker>();
+		extra = Scene.net.GetComponent<Extra_Control>();
+		Scene.map.breedSCROLL = new GameObject("scroll");
+		Scene.map.gui_gametype = new GameObject("type").AddComponent<Text>();
+		Scene.map.outro = new GameObject("outro");
+		Scene.map.outro.AddComponent<Image>();
+		frame_holder f = Scene.map.outro.AddComponent<frame_holder>();
+		f.speed = 1f;
+		f.frames = new Sprite[] { new Sprite() };
+		List<GameObject> entries = Scene.cam.GetComponent<mainMenu_ctr>().menu_players;
+		entries.Clear();
+		for (int i = 0; i < 2; i++) {
+			entries.Add(new GameObject("entry"));
+			Text lvl = new GameObject("lvl").AddComponent<Text>();
+			lvl.text = "lvl " + i;
+			lvl.transform.parent = entries[i].transform;
+		}
+		Host.Frame();
+	}
+
+	// the host's game settings: 2 players, map 5, game type 1, 3 minutes, breeding, no bots, spawns 4 and 7
+	static void Settings(byte breedSecs) {
+		Scene.Send(Scene.host, SteamUser.GetSteamID(), 2, 2, 5, 1, 3, breedSecs, 0, 4, 7);
+		Host.Run(0.1f);
+	}
+
+	// the packet types waiting for `user`
+	static List<byte> Inbox(CSteamID user) {
+		CSteamID me = SteamUser.GetSteamID();
+		SteamHost.SetCurrentUser(user, SteamFriends.GetFriendPersonaName(user));
+		List<byte> types = new List<byte>();
+		uint size, read;
+		CSteamID from;
+		while (SteamNetworking.IsP2PPacketAvailable(out size)) {
+			byte[] p = new byte[size];
+			SteamNetworking.ReadP2PPacket(p, size, out read, out from);
+			types.Add(p[0]);
+		}
+		SteamHost.SetCurrentUser(me, SteamFriends.GetFriendPersonaName(me));
+		return types;
+	}
+
+	[Fact]
+	public void SettingsStopRepeaterAndGoToBreeding() {
+		Build("CONNECT", Scene.client);
+		int ticks = 0;
+		IEnumerator Repeat() { while (true) { ticks++; yield return null; } }
+		Scene.lobby.packet_repeater = Repeat();
+		Scene.lobby.StartCoroutine(Scene.lobby.packet_repeater);
+		Settings(40);
+		int stopped = ticks;
+		Host.Run(0.1f);
+		Assert.Equal(stopped, ticks);
+		Assert.Equal(new[] { "lvl 0", "lvl 1" }, Scene.map.stats_levels);
+		Assert.Equal(new[] { 4, 7 }, Scene.god.initialSpawns);
+		Assert.Equal(180, Scene.god.pregame_fade.GetComponent<pregame_fade_scr>().gamesecs);
+		Assert.Equal(40, Scene.map.breedSeconds);
+		Assert.All(new System.Array[] { extra.player_creature_constituents, extra.who_has_acknowledged, extra.host_areweready }, a => Assert.Equal(2, a.Length));
+		Assert.Equal("_breed", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void HandshakeCarriesCreaturesThenMapLoads() {
+		Build("CONNECT", Scene.host);
+		Settings(1);
+		GameObject gc = new GameObject("GameController");
+		gc.tag = "GameController";
+		gc.AddComponent<breedManager>().creature = saver.makeCreature(sample.Split('\n'), false);
+		Host.Run(1.1f); // breeding is over: the host has its own creature
+		Scene.Send(Scene.client, Scene.host, 22);
+		Scene.Send(Scene.client, Scene.host, 21, Scene.god.SerializeObject("-1 0 0 0 2 1 1 1 0 0\n"));
+		Host.Run(0.1f);
+		Assert.Equal(new[] { true, false }, extra.host_areweready);
+		Assert.Equal("_breed", Application.loadedLevelName);
+		Scene.Send(Scene.client, Scene.host, 23); // the client has every creature too
+		Host.Run(0.1f);
+		Assert.Equal("5_UnstableEarth", Application.loadedLevelName);
+		Assert.Equal(sample, saver.describeCreature(Scene.map.creatureBuffer[0]));
+		Assert.Equal("-1 0 0 0 2 1 1 1 0 0\n", saver.describeCreature(Scene.map.creatureBuffer[1]));
+		Assert.Equal(new byte[] { 21, 22, 24 }, Inbox(Scene.client));
+	}
+
+	[Fact]
+	public void BreedingOverStartsTheRound() {
+		Build("0_TheHunt", Scene.client);
+		GameObject[] players = { new GameObject("p0"), new GameObject("p1") };
+		foreach (GameObject p in players) p.AddComponent<Rigidbody>().isKinematic = true;
+		Scene.map.playerObjects = players;
+		Scene.map.AI_player_objects = new GameObject[1];
+		Scene.map.localPlayerNumber = 1;
+		Scene.map.disableControls = true;
+		Scene.Send(Scene.host, Scene.client, 3);
+		Host.Frame();
+		Assert.Equal(1, SteamMatchmaking.GetNumLobbyMembers(Scene.lobbyId));
+		Assert.Equal(new int[3], Scene.map.scores);
+		Assert.False(Scene.map.disableControls);
+		Assert.All(players, p => Assert.False(p.GetComponent<Rigidbody>().isKinematic));
+	}
+
+	[Fact]
+	public void CreatureFileArrivesIsAcknowledgedAndGoes() {
+		Build("CONNECT", Scene.client);
+		string temp = Application.dataPath + "/StreamingAssets/temp/";
+		Scene.Send(Scene.host, Scene.client, 25, Scene.god.SerializeCreature("../x", sample));
+		Scene.Send(Scene.host, Scene.client, 25, Scene.god.SerializeCreature("Zed", sample));
+		Host.Run(0.2f);
+		Assert.Contains("BAD PACKET", Host.logged);
+		Assert.False(File.Exists(Application.dataPath + "/StreamingAssets/x.tbxx"));
+		Assert.True(File.Exists(temp + "Zed.tbxx"));
+		Assert.Equal(sample, saver.describeCreature(saver.creatureParents.Single()));
+		GameObject button = Scene.map.breedSCROLL.transform.GetChild(0).gameObject;
+		Assert.True(button.GetComponent<bubbleMouseover>().isCustom);
+		Assert.Equal(800, button.GetComponent<Image>().sprite.texture.width);
+
+		// the host reads the client's 27: that user's ticket for Zed goes, another's stays
+		extra.ticket_theuser_.AddRange(new uint[] { 9, (uint)(ulong)Scene.client });
+		extra.ticket_thefile_.AddRange(new[] { "Zed", "Zed" });
+		extra.ticket_playername_.AddRange(new[] { "Carl", "Bob" });
+		SteamHost.SetCurrentUser(Scene.host, "Alice");
+		Host.Frame();
+		Assert.Equal(new[] { "Carl" }, extra.ticket_playername_);
+
+		SteamHost.SetCurrentUser(Scene.client, "Bob");
+		Scene.Send(Scene.host, Scene.client, 26, Scene.god.SerializeObject("Zed"));
+		Host.Frame();
+		Assert.False(File.Exists(temp + "Zed.tbxx"));
+		Assert.Empty(saver.creatureParents);
+		Assert.True(button == null);
+	}
+}
