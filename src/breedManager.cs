@@ -25,7 +25,7 @@ public class breedManager : MonoBehaviour {
 		Map_Control map = net.GetComponent<Map_Control>();
 		map.creatureBuffer = new GameObject[constituents.Length + net.GetComponent<GameplayGod>().initial_AI_Spawns.Length];
 		for (int i=0; i<constituents.Length; i++){
-			GameObject bred = GameObject.FindGameObjectWithTag("jesus").GetComponent<saverLoader>().makeCreature(constituents[i], false);
+			GameObject bred = GameObject.FindGameObjectWithTag("jesus").GetComponent<saverLoader>().makeCreature(constituents[i]);
 			bred.transform.parent = net.transform;
 			bred.SetActive(false);
 			map.creatureBuffer[i] = bred;

@@ -19,11 +19,11 @@ public class saverLoader : MonoBehaviour {
 	private float buttonHeight = 60f;
 
 	public GameObject loadCreature(string path, bool inEditor){
-		return makeCreature(File.ReadAllLines(path), inEditor);
+		return makeCreature(File.ReadAllLines(path));
 	}
 
 	//builds the creature from its lines: a root (cubeParent) with the cubes under it.
-	public GameObject makeCreature(IList<string> lines, bool inEditor){
+	public GameObject makeCreature(IList<string> lines){
 		GameObject root = new GameObject("creature");
 		cubeParent body = root.AddComponent<cubeParent>();
 		List<GameObject> cubes = new List<GameObject>();
@@ -36,11 +36,6 @@ public class saverLoader : MonoBehaviour {
 			cube.transform.localPosition = new Vector3(v[1], v[2], v[3]);
 			cube.transform.localScale = new Vector3(v[4], v[5], v[6]);
 			cube.AddComponent<Renderer>().material.color = new Color(v[7], v[8], v[9]);
-			if (inEditor){ //the editor needs the part links.
-				cube.AddComponent<creatureCube>().parent_ = holder == root ? null : holder;
-				if (holder != root){ holder.GetComponent<creatureCube>().children_.Add(cube); }
-				cube.AddComponent<editorCube>();
-			}
 			cubes.Add(cube);
 
 			//the root sits this high above the bottom of its lowest cube.

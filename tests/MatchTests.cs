@@ -87,7 +87,7 @@ public class MatchTests {
 		Settings(1);
 		GameObject gc = new GameObject("GameController");
 		gc.tag = "GameController";
-		gc.AddComponent<breedManager>().creature = saver.makeCreature(sample.Split('\n'), false);
+		gc.AddComponent<breedManager>().creature = saver.makeCreature(sample.Split('\n'));
 		Host.Run(1.1f); // breeding is over: the host has its own creature
 		Scene.Send(Scene.client, Scene.host, 22);
 		Scene.Send(Scene.client, Scene.host, 21, Scene.god.SerializeObject("-1 0 0 0 2 1 1 1 0 0\n"));
