@@ -154,6 +154,7 @@ namespace UnityEngine {
 		public RenderTexture targetTexture;
 		public Color backgroundColor = Color.black;
 		public bool orthographic;
+		public float fieldOfView = 60f;
 
 		// the first active camera tagged MainCamera
 		public static Camera main {
