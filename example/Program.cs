@@ -26,7 +26,8 @@ public class Program {
 		Music_Control music = net.AddComponent<Music_Control>();
 		map.chatBox = new GameObject("chat").AddComponent<UnityEngine.UI.Text>();
 		god.pregame_fade = new GameObject("pregame_fade");
-		god.pregame_fade.AddComponent<pregame_fade_scr>();
+		pregame_fade_scr fade = god.pregame_fade.AddComponent<pregame_fade_scr>();
+		fade.scoreboard = new GameObject("scoreboard").AddComponent<UnityEngine.UI.Text>();
 		GameObject cam = new GameObject("Main Camera");
 		cam.tag = "MainCamera";
 		cam.AddComponent<Camera>();
@@ -77,6 +78,7 @@ public class Program {
 			GameObject player = new GameObject(god.lobby_names_[i]);
 			player.transform.position = new Vector3(1.5f * i, -9f, 1.5f);
 			player.AddComponent<Rigidbody>().useGravity = false;
+			player.AddComponent<BoxCollider>();
 			shared_functions sf = player.AddComponent<shared_functions>();
 			sf.localPlayer = i == 0;
 			sf.REAL_PLAYER = true;

@@ -36,10 +36,12 @@ public class pregame_fade_scr : MonoBehaviour {
 
 	//a line a player: name and score
 	public void updateScores(int[] scores){
-		List<string> names = GameObject.FindGameObjectWithTag("netManage").GetComponent<GameplayGod>().lobby_names_;
+		GameObject net = GameObject.FindGameObjectWithTag("netManage");
+		Map_Control map = net.GetComponent<Map_Control>();
 		string board = "";
 		for (int i=0; i<scores.Length; i++){
-			board += names[i] + ": " + scores[i] + "\n";
+			string name = map.is_real_player(i) ? net.GetComponent<GameplayGod>().lobby_names_[i] : net.GetComponent<lobbyGod>().AI_names_[map.AI_id(i)];
+			board += name + ": " + scores[i] + "\n";
 		}
 		scoreboard.text = board;
 	}

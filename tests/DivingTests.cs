@@ -30,6 +30,7 @@ public class DivingTests {
 		diver = new GameObject("diver");
 		diver.transform.position = new Vector3(1, 0, 2);
 		rb = diver.AddComponent<Rigidbody>();
+		diver.AddComponent<BoxCollider>();
 		diver.AddComponent<AudioSource>();
 		if (second) {
 			hide = new GameObject("visual");

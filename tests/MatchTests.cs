@@ -106,9 +106,10 @@ public class MatchTests {
 	public void BreedingOverStartsTheRound() {
 		Build("0_TheHunt", Scene.client);
 		GameObject[] players = { new GameObject("p0"), new GameObject("p1") };
-		foreach (GameObject p in players) p.AddComponent<Rigidbody>().isKinematic = true;
+		foreach (GameObject p in players) { p.AddComponent<Rigidbody>().isKinematic = true; p.AddComponent<BoxCollider>(); p.AddComponent<shared_functions>(); }
 		Scene.map.playerObjects = players;
 		Scene.map.AI_player_objects = new GameObject[1];
+		Scene.lobby.AI_names_.Add("Cubert");
 		Scene.map.localPlayerNumber = 1;
 		Scene.map.disableControls = true;
 		Scene.Send(Scene.host, Scene.client, 3);

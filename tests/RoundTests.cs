@@ -255,11 +255,12 @@ public class RoundTests {
 	[Fact]
 	public void TheClockEndsTheGameAndScoreIsExp() {
 		Round(Scene.host);
-		map.scores[0] = 7;
 		SteamUserStats.SetStat("EXP", 100);
 		pregame_fade_scr fade = Scene.god.pregame_fade.GetComponent<pregame_fade_scr>();
 		fade.gamesecs = 2;
 		Scene.Send(Scene.host, Scene.host, 3);
+		Host.Frame();
+		map.scores[0] = 7;
 		Host.Run(2.1f);
 		SteamUserStats.GetStat("EXP", out int exp);
 		Assert.Equal(107, exp);

@@ -35,7 +35,11 @@ public static class Scene {
 		net.AddComponent<Music_Control>();
 		map.chatBox = new GameObject("chat").AddComponent<UnityEngine.UI.Text>();
 		god.pregame_fade = new GameObject("pregame_fade");
-		god.pregame_fade.AddComponent<pregame_fade_scr>();
+		pregame_fade_scr fade = god.pregame_fade.AddComponent<pregame_fade_scr>();
+		fade.fade = god.pregame_fade.AddComponent<UnityEngine.UI.Image>();
+		fade.clock = new GameObject("clock").AddComponent<UnityEngine.UI.Text>();
+		fade.scoreboard = new GameObject("scoreboard").AddComponent<UnityEngine.UI.Text>();
+		map.healthGUI_ = new GameObject("health").AddComponent<UnityEngine.UI.Text>();
 
 		cam = new GameObject("Main Camera");
 		cam.tag = "MainCamera";
