@@ -163,9 +163,15 @@ namespace UnityEngine {
 			}
 		}
 
-		// nothing is drawn: the target is filled with the background colour
+		// nothing is drawn: the target is filled with the background colour, and the scripts on
+		// each active object with an enabled Renderer hear OnWillRenderObject, as in Unity
 		public void Render() {
 			if (targetTexture != null) Array.Fill(targetTexture.pixels, backgroundColor);
+			foreach (GameObject g in Host.scene.ToArray()) {
+				Renderer r = g.GetComponent<Renderer>();
+				if (r == null || !r.enabled || !g.activeInHierarchy) continue;
+				foreach (Component c in g.components.ToArray()) if (c is MonoBehaviour && ((MonoBehaviour)c).enabled) Host.Invoke((MonoBehaviour)c, "OnWillRenderObject");
+			}
 		}
 	}
 }
