@@ -3,5 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 public class breeder_anmctr : MonoBehaviour {
-	public void closeInv(){}
+	// the breeding room's inventory panel slides shut
+	public void closeInv(){
+		GetComponent<Animation>().Play("closeInv");
+	}
 }

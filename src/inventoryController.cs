@@ -167,7 +167,7 @@ public class inventoryController : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// Sorts both arrays in step, by descending quantity, so each id stays paired with its count.
+	/// Sorts both arrays in step, by descending quantity then id, so each id stays paired with its count.
 	/// </summary>
 	private void bubblesort(int[] Array1, int[] Array2){
 		bool swapPerformed = true;
@@ -175,7 +175,7 @@ public class inventoryController : MonoBehaviour {
 		{
 			swapPerformed = false;
 			for(int i=0; i<Array2.Length-1; i++){
-				if(Array2[i] < Array2[i + 1])
+				if(Array2[i] < Array2[i + 1] || (Array2[i] == Array2[i + 1] && Array1[i] < Array1[i + 1]))
 				{
 					int temp1 = Array1[i+1];
 					int temp2 = Array2[i+1];
@@ -194,6 +194,8 @@ public class inventoryController : MonoBehaviour {
 	private bool check_valid(string inventory){
 		
 		int digits = totalslots * 17;
+		if(inventory.Length < digits)
+			return false;
 		
 		//First step, load the seed.
 		int seed;
@@ -362,6 +364,10 @@ public class inventoryController : MonoBehaviour {
 				}
 					
 			}
+			// the swap also puts the target's item into the slot dragged from
+			int fromEquip = item_dragging_index - default_numrows*default_buttons_per_row;
+			if(fromEquip >= 0 && working_arr_a[item_mouseover_index] != 0 && item_type[working_arr_a[item_mouseover_index]] != allowedTypeInSpecialSlot[fromEquip])
+				doit = false;
 			if(doit){
 				flag_inventory_organized = true;
 				int buffer = working_arr_a[item_mouseover_index];
