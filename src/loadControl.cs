@@ -115,8 +115,8 @@ public class loadControl : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// Names come from files with the given extension and sprites from .png files, in directory
-	/// order; entry i pairs name i with sprite i.
+	/// Names come from files with the given extension, each sprite from the .png of the same name;
+	/// entry i pairs name i with sprite i.
 	/// </summary>
 	private void loadList(string path, string type){
 		DirectoryInfo dir = new DirectoryInfo(path);
@@ -126,9 +126,8 @@ public class loadControl : MonoBehaviour {
 			if(info[i].Extension == type){
 				creatureNames.Add(Path.GetFileNameWithoutExtension(info[i].FullName));
 				creaturePathsObj.Add(info[i].FullName);
-			}else if(info[i].Extension == ".png"){
 				
-				byte[] fileData = File.ReadAllBytes(info[i].FullName);
+				byte[] fileData = File.ReadAllBytes(Path.ChangeExtension(info[i].FullName, ".png"));
 				Texture2D temp_tex2d = new Texture2D(800, 450, TextureFormat.RGB24, false);
 				temp_tex2d.filterMode = FilterMode.Trilinear;
 				temp_tex2d.LoadImage(fileData);

@@ -1,0 +1,74 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class LoadWindowTests {
+	static loadControl load;
+
+	// the load window on netManage's Extra_Control, with its button prefab
+	static void Build(string level) {
+		Scene.Build(level, Scene.host);
+		GameObject b = new GameObject("loadButton");
+		b.AddComponent<loadButtonScr>();
+		foreach (string n in new[] { "Text", "ImageR", "whitey", "Image" }) {
+			GameObject c = new GameObject(n);
+			c.transform.parent = b.transform;
+			if (n == "Text") c.AddComponent<Text>(); else c.AddComponent<Image>();
+		}
+		Extra_Control extra = Scene.net.GetComponent<Extra_Control>();
+		extra.loadWindow = new GameObject("loadWindow");
+		extra.loadWindow_canvas = new GameObject("canvas").transform;
+		load = extra.loadWindow.AddComponent<loadControl>();
+		load.loadButton_type = Host.MakePrefab(b);
+		Host.Frame();
+	}
+
+	// a creature file and its picture, as wide as `width`
+	static void Creature(string folder, string name, string ext, int width) {
+		string path = Path.Combine(Application.dataPath, "StreamingAssets", folder, name);
+		Directory.CreateDirectory(Path.GetDirectoryName(path));
+		File.WriteAllText(path + ext, "");
+		File.WriteAllBytes(path + ".png", new Texture2D(width, 9).EncodeToPNG());
+	}
+
+	static T Part<T>(int button, string child) where T : Component => load.loadButtons[button].transform.Find(child).GetComponent<T>();
+	static void Click(int button) => load.loadButtons[button].GetComponent<loadButtonScr>().clicked();
+
+	[Fact]
+	public void CreaturesShowTheirOwnPictures() {
+		Build("_editor");
+		string[] names = { "Moth", "apple", "bob", "Zebra", "Base" };
+		for (int i = 0; i < 4; i++) Creature("_CustomCreatures", names[i], ".tbxx", 10 + i);
+		Creature("_Creatures", "Base", ".tbc", 14);
+		Creature("_Creatures", "Other", ".tbxx", 60); // only .tbc is listed from there
+		load.populate_list();
+		for (int a = 0; a < 5; a++)
+			Assert.Equal(10 + System.Array.IndexOf(names, Part<Text>(a, "Text").text), Part<Image>(a, "ImageR").sprite.texture.width);
+		Assert.Equal(string.Empty, Part<Text>(5, "Text").text);
+		Click(2);
+		Click(4);
+		Assert.Equal(new Color(0.47f, 0.47f, 0.47f), Part<Image>(2, "Image").color);
+		Assert.Equal(new Color(0.5f, 1f, 0.5f), Part<Image>(4, "Image").color);
+		Assert.True(load.isValidSelection());
+		Click(7);
+		Assert.False(load.isValidSelection());
+	}
+
+	[Fact]
+	public void TexturesScrollByRowsWithinTheList() {
+		Build("CONNECT");
+		saverLoader jesus = new GameObject("jesus").AddComponent<saverLoader>();
+		jesus.tag = "jesus";
+		jesus.textureList = new Object[40];
+		for (int i = 0; i < 40; i++) jesus.textureList[i] = new Texture2D(4, 4) { name = "bg" + i };
+		load.populate_list_tex(0);
+		Assert.Same(jesus.textureList[0], Part<Image>(0, "whitey").sprite.texture);
+		Host.SetAxis("Mouse ScrollWheel", -1f);
+		Host.Run(0.2f);
+		Assert.Equal("bg8", Part<Text>(0, "Text").text);
+		Host.SetAxis("Mouse ScrollWheel", 1f);
+		Host.Run(0.2f);
+		Assert.Equal("bg0", Part<Text>(0, "Text").text);
+	}
+}
