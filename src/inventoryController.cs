@@ -364,10 +364,6 @@ public class inventoryController : MonoBehaviour {
 				}
 					
 			}
-			// the swap also puts the target's item into the slot dragged from
-			int fromEquip = item_dragging_index - default_numrows*default_buttons_per_row;
-			if(fromEquip >= 0 && working_arr_a[item_mouseover_index] != 0 && item_type[working_arr_a[item_mouseover_index]] != allowedTypeInSpecialSlot[fromEquip])
-				doit = false;
 			if(doit){
 				flag_inventory_organized = true;
 				int buffer = working_arr_a[item_mouseover_index];
