@@ -32,7 +32,7 @@ public class PlayerControl0 : MonoBehaviour {
 				       .GetComponent<Map_Control>().disableControls)) {
 			powerInputH = Input.GetAxis("Horizontal");
 			powerInputV = Input.GetAxis("Vertical");
-		}
+		} else {powerInputH = 0; powerInputV = 0;}
 		doJump = Input.GetKeyDown("space") && !(GameObject.FindGameObjectWithTag("netManage")
 				       .GetComponent<Map_Control>().disableControls);
 		
