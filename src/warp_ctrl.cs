@@ -65,9 +65,9 @@ public class warp_ctrl : MonoBehaviour
 			scaleZ = Mathf.Lerp(scaleZ, 0.1f, Time.deltaTime * 4);
 		}
 
-		// Each physics step takes 0.2 off, so five steps reach zero; float drift can leave a tiny
-		// positive value that takes a sixth step, ending just below zero.
-		if(shrink && scaleMod > 0)
+		// Each physics step takes 0.2 off, so five steps reach zero; the 0.1 margin keeps float
+		// drift from taking a sixth step to -0.2 (a mirrored fifth-size warp).
+		if(shrink && scaleMod > 0.1f)
 		{
 			scaleMod -= 0.2f;
 		}
