@@ -45,7 +45,6 @@ namespace UnityEngine {
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyDown(string key) { return down.Contains(Parse(key)); }
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
-		public static bool GetKey(string key) { return held.Contains(Parse(key)); }
 		static KeyCode Parse(string key) { return (KeyCode)Enum.Parse(typeof(KeyCode), key.Replace(" ", ""), true); }
 
 		internal static void EndFrame() { down.Clear(); }
