@@ -7,6 +7,10 @@ namespace Steamworks {
 
 	public static class SteamAPI {
 		public static bool Init() { return true; } // the stand-in client is always running
+		// the current user's events (new P2P sessions, lobby changes) reach their callbacks now
+		public static void RunCallbacks() {
+			foreach (var e in events.FindAll(e => e.Item1 == me)) { events.Remove(e); e.Item2(); }
+		}
 	}
 
 	public static class SteamUser {
@@ -39,7 +43,7 @@ namespace Steamworks {
 			var m = Members(lobby);
 			return i >= 0 && i < m.Count ? m[i] : CSteamID.Nil;
 		}
-		public static void LeaveLobby(CSteamID lobby) { Members(lobby).Remove(me); }
+		public static void LeaveLobby(CSteamID lobby) { if (Members(lobby).Remove(me)) LobbyChanged(lobby); }
 	}
 
 	// One inbox per user; the channel is ignored.

@@ -20,6 +20,9 @@ namespace Steamworks {
 		public CSteamID m_steamIDRemote;
 	}
 
+	// A member joined or left a lobby the user is in.
+	public struct LobbyChatUpdate_t {}
+
 	// Belongs to the user who was current at Create; only that user's events reach it.
 	public class Callback<T> {
 		public delegate void DispatchDelegate(T param);

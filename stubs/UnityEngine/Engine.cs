@@ -36,8 +36,7 @@ namespace UnityEngine {
 
 	// state set by the host (Host.Press, Host.SetAxis) for the frames to come
 	public static class Input {
-		internal static HashSet<KeyCode> down = new HashSet<KeyCode>();
-		internal static HashSet<KeyCode> held = new HashSet<KeyCode>();
+		internal static HashSet<KeyCode> down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>();
 		internal static Dictionary<string, float> axes = new Dictionary<string, float>();
 		public static Vector3 mousePosition { get; internal set; }
 
@@ -48,14 +47,13 @@ namespace UnityEngine {
 		static KeyCode Parse(string key) { return (KeyCode)Enum.Parse(typeof(KeyCode), key.Replace(" ", ""), true); }
 
 		internal static void EndFrame() { down.Clear(); }
-		internal static void Reset() { down.Clear(); held.Clear(); axes.Clear(); mousePosition = Vector3.zero; }
 	}
 
 	public static class Application {
 		public static string loadedLevelName { get; internal set; } = "";
 		// settable by the host; scripts read StreamingAssets below it
 		public static string dataPath { get; set; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "unity_data");
-		public static void LoadLevel(string name) { loadedLevelName = name; Debug.Log("loaded level " + name); }
+		public static void LoadLevel(string name) { loadedLevelName = name; Debug.Log("loaded level " + name); Host.LevelLoaded(name); }
 	}
 
 	public static class Screen {

@@ -1,4 +1,4 @@
-// Plain stand-in for the Unity engine (not Unity's code): plain rigid bodies, box colliders and rays.
+// Plain stand-in for the Unity engine (not Unity's code): plain rigid bodies that land on boxes, box colliders and rays.
 // Triggers are not detected here: the host delivers them (Host.Trigger).
 using System;
 
@@ -39,7 +39,15 @@ namespace UnityEngine {
 			if (isKinematic) return;
 			if (useGravity) velocity += Physics.gravity * dt;
 			velocity *= Mathf.Clamp01(1f - drag * dt);
-			transform.position += velocity * dt;
+			// a fall ends on the first solid box below the body's own
+			Vector3 move = velocity * dt;
+			Collider own = GetComponent<Collider>();
+			RaycastHit hit;
+			if (move.y < 0f && own != null && !own.isTrigger && Physics.Cast(own.bounds.center + Vector3.up * 0.01f, Vector3.down, 0.01f - move.y, own.bounds.extents, own, out hit)) {
+				move.y = 0.01f - hit.distance;
+				velocity.y = 0f;
+			}
+			transform.position += move;
 			if (angularVelocity.sqrMagnitude > 0f) {
 				transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * dt * Mathf.Rad2Deg, angularVelocity.normalized) * transform.rotation;
 			}
