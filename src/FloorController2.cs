@@ -57,6 +57,8 @@ public class FloorController2 : MonoBehaviour
 		GetComponent<Network_unstableearthSetup>().CmdBuildFloorz_();
 	}
 	public void _buildFloor_Do() {
+		// Drops still under way stop, so they cannot knock down the rebuilt tiles.
+		StopAllCoroutines();
 		// Record the standing tiles before destroying the rest, since CreateTiles rebuilds only
 		// missing indices.
 		for (int i = 0; i < liveNodes.Count; i++) {survivorTiles.Add(liveNodes[i]);}

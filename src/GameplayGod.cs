@@ -173,17 +173,7 @@ public class GameplayGod : MonoBehaviour {
 					//now send the players creature's over to the guy.
 					List<string> the_names = Camera.main.GetComponent<mainMenu_ctr>().customNames;
 					for (int i=0; i<the_names.Count; i++){
-						string filename = the_names[i];
-						StreamReader inp_stm = new StreamReader(Application.dataPath+"/StreamingAssets/_CustomCreatures/"+filename+".tbxx");
-
-						string the_file = inp_stm.ReadToEnd();
-						inp_stm.Close();
-						byte[] msg1 = GetComponent<GameplayGod>().SerializeCreature(filename, the_file);
-						GetComponent<GameplayGod>().net_toOne(25, msg1, true, steamIDRemote);
-
-						GetComponent<Extra_Control>().ticket_theuser_.Add((uint)(ulong)steamIDRemote);
-						GetComponent<Extra_Control>().ticket_thefile_.Add(the_names[i]);
-						GetComponent<Extra_Control>().ticket_playername_.Add(GetComponent<GameplayGod>().lobby_names_[getPlayerIndex(steamIDRemote)]);
+						send_customCreature(the_names[i], steamIDRemote);
 					}
 
 				}
@@ -707,6 +697,44 @@ public class GameplayGod : MonoBehaviour {
 		}else{ //default
 			Debug.Log("BAD PACKET");
 		}
+	}
+
+	//one of the host's creature files to a player (25), with a ticket until they have it (27)
+	public void send_customCreature(string filename, CSteamID steamIDRemote){
+		StreamReader inp_stm = new StreamReader(Application.dataPath+"/StreamingAssets/_CustomCreatures/"+filename+".tbxx");
+
+		string the_file = inp_stm.ReadToEnd();
+		inp_stm.Close();
+		byte[] msg1 = GetComponent<GameplayGod>().SerializeCreature(filename, the_file);
+		GetComponent<GameplayGod>().net_toOne(25, msg1, true, steamIDRemote);
+
+		GetComponent<Extra_Control>().ticket_theuser_.Add((uint)(ulong)steamIDRemote);
+		GetComponent<Extra_Control>().ticket_thefile_.Add(filename);
+		GetComponent<Extra_Control>().ticket_playername_.Add(GetComponent<GameplayGod>().lobby_names_[getPlayerIndex(steamIDRemote)]);
+	}
+
+	//the map that packet 2 named has loaded: a slot for each player and bot, mine at my lobby index;
+	//the host then spawns everyone at their initial spawns (12) and ends breeding (3)
+	void OnLevelWasLoaded(int level){
+		if (Application.loadedLevelName != map_after_breed){return;}
+		GetComponent<Map_Control>().playerObjects = new GameObject[initialSpawns.Length];
+		GetComponent<Map_Control>().AI_player_objects = new GameObject[initial_AI_Spawns.Length];
+		GetComponent<Map_Control>().localPlayerNumber = getPlayerIndex(SteamUser.GetSteamID());
+		GetComponent<Map_Control>().spawnPoints = GameObject.FindGameObjectsWithTag("Respawn");
+		if (GetComponent<lobbyGod>().host){
+			StartCoroutine(spawn_everyone());
+		}
+	}
+
+	private IEnumerator spawn_everyone(){
+		yield return new WaitForSeconds(1.0f); //the others load the map a moment after us
+		for (int i=0; i<initialSpawns.Length; i++){
+			net_toAll(12, true, new byte[]{(byte)i, (byte)initialSpawns[i]});
+		}
+		for (int i=0; i<initial_AI_Spawns.Length; i++){
+			net_toAll(12, true, new byte[]{(byte)(initialSpawns.Length+i), (byte)initial_AI_Spawns[i]});
+		}
+		net_toAll(3, true, new byte[0]);
 	}
 
 	//get packets of data.

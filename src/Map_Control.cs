@@ -40,6 +40,10 @@ public class Map_Control : MonoBehaviour {
 	public void addChat(string text, string hexColour){
 		chatBox.text += "<color=#" + hexColour + ">" + text + "</color>";
 	}
+	//the line a player typed goes to all, itself too (1)
+	public void sendChat(string text){
+		GetComponent<GameplayGod>().net_toAll(1, true, GetComponent<GameplayGod>().SerializeObject<string>(text));
+	}
 	public void do_outro(string level){
 		outro.SetActive(true);
 		outro.GetComponent<frame_holder>().Play(level);
@@ -55,6 +59,14 @@ public class Map_Control : MonoBehaviour {
 		apply_transform(AI_player_objects[data[0]], data);
 	}
 	//[index, then position, rotation (euler) and velocity as 9 floats]; a jump's lift is in the velocity
+	public byte[] SerializeTransform(int index, GameObject guy){
+		Vector3 p = guy.transform.position, r = guy.transform.eulerAngles, v = guy.GetComponent<Rigidbody>().velocity;
+		float[] f = {p.x, p.y, p.z, r.x, r.y, r.z, v.x, v.y, v.z};
+		byte[] msg = new byte[37];
+		msg[0] = (byte)index;
+		System.Buffer.BlockCopy(f, 0, msg, 1, 36);
+		return msg;
+	}
 	private void apply_transform(GameObject guy, byte[] data){
 		if (guy == null){return;}
 		float[] f = new float[9];
@@ -126,10 +138,24 @@ public class Map_Control : MonoBehaviour {
 		if (victim == localPlayerNumber && Application.loadedLevelName != "5_UnstableEarth"){
 			show_respawn_window_(GetComponent<Linguist>().translatestring("You died."));
 		}
+		if (GetComponent<lobbyGod>().host && Application.loadedLevelName != "5_UnstableEarth"){
+			StartCoroutine(respawn_later(victim));
+		}
 		if (Application.loadedLevelName == "5_UnstableEarth"){
 			if (GetComponent<lobbyGod>().host && is_real_player(victim)){
 				GameObject.FindGameObjectWithTag("Plane").GetComponent<Network_unstableearthSetup>().player_died(victim);
 			}
+		}
+	}
+	//host: the dead come back a few seconds later, at a spawn point (12)
+	private IEnumerator respawn_later(int pid){
+		yield return new WaitForSeconds(5.0f);
+		respawn(pid, Random.Range(0, spawnPoints.Length));
+	}
+	//host: a dead player or bot, whose creature waits in the buffer, back at that spawn point (12)
+	public void respawn(int pid, int spawn){
+		if (creatureBuffer[pid] != null){
+			GetComponent<GameplayGod>().net_toAll(12, true, new byte[]{(byte)pid, (byte)spawn});
 		}
 	}
 	//a new player object at that spawn point, in its slot

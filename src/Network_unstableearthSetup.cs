@@ -1,10 +1,30 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public class Network_unstableearthSetup : MonoBehaviour {
 	public bool isAlive = false;
 	public bool canJump = false;
 
 	public bool[] playersAlive;
+	public float fallDeath_y = -20.0f; //below the floor (y -10): fallen off
+	private List<GameObject> fallen = new List<GameObject>();
+
+	/// <summary>
+	/// A player who falls below the floor dies: the machine that moves it (its own; the host's for a
+	/// bot) tells everyone once (11, no killer).
+	/// </summary>
+	void Update(){
+		GameObject net = GameObject.FindGameObjectWithTag("netManage");
+		Map_Control map = net.GetComponent<Map_Control>();
+		for (int pid = 0; pid < map.playerObjects.Length + map.AI_player_objects.Length; pid++){
+			GameObject guy = map.is_real_player(pid) ? map.playerObjects[pid] : map.AI_player_objects[map.AI_id(pid)];
+			bool mine = map.is_real_player(pid) ? pid == map.localPlayerNumber : net.GetComponent<lobbyGod>().host;
+			if (guy != null && mine && guy.transform.position.y < fallDeath_y && !fallen.Contains(guy)){
+				fallen.Add(guy);
+				net.GetComponent<GameplayGod>().net_toAll(11, true, new byte[]{(byte)pid, 69, 0, 0});
+			}
+		}
+	}
 
 	/// <summary>
 	/// Must be called with the real player count before player_died. Indices passed to player_died
@@ -42,6 +62,11 @@ public class Network_unstableearthSetup : MonoBehaviour {
 	}
 
 	public void CmdStartStagez(int st){
+		// the fallen come back for the new stage, each at its first spawn point (12)
+		GameplayGod god = GameObject.FindGameObjectWithTag ("netManage").GetComponent < GameplayGod > ();
+		for (int pid = 0; pid < god.initialSpawns.Length + god.initial_AI_Spawns.Length; pid++){
+			god.GetComponent<Map_Control>().respawn(pid, pid < god.initialSpawns.Length ? god.initialSpawns[pid] : god.initial_AI_Spawns[pid - god.initialSpawns.Length]);
+		}
 		byte[] stage_start_info = new byte[2];
 		stage_start_info [0] = 4;
 		stage_start_info [1] = (byte)st;

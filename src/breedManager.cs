@@ -30,5 +30,14 @@ public class breedManager : MonoBehaviour {
 			bred.SetActive(false);
 			map.creatureBuffer[i] = bred;
 		}
+		//each bot: the built-in creature of its kind, as the breeding screen lists them
+		saverLoader saver = GameObject.FindGameObjectWithTag("jesus").GetComponent<saverLoader>();
+		List<string> bots = net.GetComponent<lobbyGod>().AI_names_;
+		for (int i=0; i<bots.Count; i++){
+			GameObject bot = (GameObject)Instantiate(saver.creatureParents[saver.creatureNames.IndexOf(bots[i])]);
+			bot.transform.parent = net.transform;
+			bot.SetActive(false);
+			map.creatureBuffer[constituents.Length+i] = bot;
+		}
 	}
 }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.IO;
 using System.Collections.Generic;
+using Steamworks;
 
 /// <summary>
 /// Scrolling 4-column by 9-row picker for saved creature files and for textures. startIndex is the
@@ -113,6 +114,21 @@ public class loadControl : MonoBehaviour {
 		return loadButtons[clickIndex_].transform.Find("Text").gameObject.GetComponent<UnityEngine.UI.Text>().text != string.Empty;
 	}
 	
+	
+	/// <summary>
+	/// OK: the host shares the picked creature file with the lobby (25, a ticket each); a player
+	/// joining later gets it with the others (packet 0).
+	/// </summary>
+	public void ok_clicked(){
+		GameObject net = GameObject.FindGameObjectWithTag("netManage");
+		if(!net.GetComponent<lobbyGod>().host || !isValidSelection())
+			return;
+		string filename = Path.GetFileNameWithoutExtension(creaturePathsObj[startIndex+clickIndex_]);
+		Camera.main.GetComponent<mainMenu_ctr>().customNames.Add(filename);
+		foreach(CSteamID member in net.GetComponent<lobbyGod>().fully_connected_){
+			net.GetComponent<GameplayGod>().send_customCreature(filename, member);
+		}
+	}
 	
 	/// <summary>
 	/// Names come from files with the given extension, each sprite from the .png of the same name;

@@ -13,8 +13,36 @@ public class lobbyGod : MonoBehaviour {
 	public List<string> AI_names_ = new List<string>();
 	public bool steam_started;
 
+	protected Callback<LobbyChatUpdate_t> Callback_lobbyChange = null;
+
 	void Start () {
 		steam_started = SteamAPI.Init();
+		Callback_lobbyChange = Callback<LobbyChatUpdate_t>.Create(new Callback<LobbyChatUpdate_t>.DispatchDelegate(OnLobbyChange));
+		packet_repeater = welcome_repeater();
+		StartCoroutine(packet_repeater);
+	}
+
+	void Update () {
+		if (steam_started){
+			SteamAPI.RunCallbacks();
+		}
+	}
+
+	//in the lobby, everyone says welcome (0) to the others about once a second, until the game starts (2 stops it)
+	private IEnumerator welcome_repeater(){
+		while (true){
+			yield return new WaitForSeconds(1.0f);
+			if (inLobby){
+				GetComponent<GameplayGod>().net_toAll(0, false, new byte[0]);
+			}
+		}
+	}
+
+	//someone joined or left the lobby: the entries again (packet 2 holds the list)
+	private void OnLobbyChange(LobbyChatUpdate_t change){
+		if (dont_change_list){return;}
+		Camera.main.GetComponent<mainMenu_ctr>().removeAllPlayers();
+		rebuildPlayers(false);
 	}
 
 	//the lobby's members, in the lobby's order, are the players.

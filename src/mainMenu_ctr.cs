@@ -37,6 +37,14 @@ public class mainMenu_ctr : MonoBehaviour {
 		if (which == 2){roundsecs = value;}
 	}
 
+	//the host changes the breed (1) or round (2) length: kept and sent to the others, within packet 15's one byte
+	public void host_change_setting(int which, int value){
+		if (!net().GetComponent<lobbyGod>().host){return;}
+		value = (int)Mathf.Clamp(value, 0, 255);
+		change_miniSettings(which, value);
+		net().GetComponent<GameplayGod>().net_toAll(15, false, new byte[]{(byte)which, (byte)value});
+	}
+
 	//option 3 is the game type; other options are numbers
 	public string getOptionName_(int option, int value, bool translate){
 		string name = option == 3 ? gametypes[value] : value.ToString();
@@ -58,6 +66,13 @@ public class mainMenu_ctr : MonoBehaviour {
 		if (op == 0){shown_creatures.Add(name);}
 		else{shown_creatures.Remove(name);}
 		if (creatures_text != null){creatures_text.text = string.Join("\n", shown_creatures);}
+	}
+
+	//the host withdraws a creature it shared: the others delete it (26)
+	public void host_remove_creature(string name){
+		if (!net().GetComponent<lobbyGod>().host){return;}
+		customNames.Remove(name);
+		net().GetComponent<GameplayGod>().net_toAll(26, false, net().GetComponent<GameplayGod>().SerializeObject<string>(name));
 	}
 
 	public void removeAllPlayers(){
@@ -111,6 +126,13 @@ public class mainMenu_ctr : MonoBehaviour {
 			msg[6+j] = (byte)i;
 		}
 		god.net_toAll(2, true, msg);
+	}
+
+	//the host's start button: everyone checks it is connected to as many as the host (28); all 1s START
+	public void start_button(){
+		if (!net().GetComponent<lobbyGod>().host){return;}
+		num_good_to_go = 0;
+		net().GetComponent<GameplayGod>().net_toAll(28, true, new byte[]{(byte)totalConnected});
 	}
 
 	public void mouse_click(){

@@ -52,7 +52,7 @@ public class player_local_hunting : MonoBehaviour {
 			if (Input.GetKeyDown(KeyCode.Space) && GetComponent<shared_functions>().canJump){
 				Rigidbody body = GetComponent<Rigidbody>();
 				body.velocity = new Vector3(body.velocity.x, jumpheight, body.velocity.z);
-				net.GetComponent<GameplayGod>().net_toAll(5, false, transform_bytes(net));
+				net.GetComponent<GameplayGod>().net_toAll(5, false, net.GetComponent<Map_Control>().SerializeTransform(net.GetComponent<Map_Control>().localPlayerNumber, gameObject));
 			}
 		}
 		Camera.main.fieldOfView = Mathf.Lerp(Camera.main.fieldOfView, zoomed ? 30.0f : 60.0f, Time.deltaTime*10.0f);
@@ -61,17 +61,7 @@ public class player_local_hunting : MonoBehaviour {
 		sendTimer += Time.deltaTime;
 		if (sendTimer >= 0.1f){
 			sendTimer = 0;
-			net.GetComponent<GameplayGod>().net_toAll(4, false, transform_bytes(net));
+			net.GetComponent<GameplayGod>().net_toAll(4, false, net.GetComponent<Map_Control>().SerializeTransform(net.GetComponent<Map_Control>().localPlayerNumber, gameObject));
 		}
-	}
-
-	//[player, then position, rotation (euler) and velocity as 9 floats], read by Map_Control.DeserializeTransform
-	private byte[] transform_bytes(GameObject net){
-		Vector3 p = transform.position, r = transform.eulerAngles, v = GetComponent<Rigidbody>().velocity;
-		float[] f = {p.x, p.y, p.z, r.x, r.y, r.z, v.x, v.y, v.z};
-		byte[] msg = new byte[37];
-		msg[0] = (byte)net.GetComponent<Map_Control>().localPlayerNumber;
-		System.Buffer.BlockCopy(f, 0, msg, 1, 36);
-		return msg;
 	}
 }

@@ -26,6 +26,8 @@ public class saverLoader : MonoBehaviour {
 	public GameObject makeCreature(IList<string> lines){
 		GameObject root = new GameObject("creature");
 		cubeParent body = root.AddComponent<cubeParent>();
+		body.shoulder = new GameObject("shoulder");
+		body.shoulder.transform.SetParent(root.transform, false);
 		List<GameObject> cubes = new List<GameObject>();
 		foreach (string line in lines){
 			if (line.Trim() == ""){ continue; }
@@ -60,6 +62,7 @@ public class saverLoader : MonoBehaviour {
 
 	private void listCubes(Transform t, List<Transform> cubes){
 		foreach (Transform c in t){
+			if (c.GetComponent<Renderer>() == null){ continue; } //the shoulder and what it holds
 			cubes.Add(c);
 			listCubes(c, cubes);
 		}
