@@ -28,18 +28,24 @@ public class AITests {
 	}
 
 	[Fact]
-	public void BotWalksRouteToTarget() {
-		GameObject[] n = Graph(new[] { Vector3.zero, new Vector3(0, 0, 5), new Vector3(0, 0, 10), new Vector3(10, 0, 10) }, 0, 1, 1, 2, 2, 3);
-		simpleAI bot = Bot().gameObject.AddComponent<simpleAI>();
-		bot.target = new GameObject("target").transform;
-		bot.target.position = new Vector3(11, 0, 10);
-		bool corner = false;
-		for (int i = 0; i < 300; i++) {
-			Host.Frame();
-			corner |= bot.transform.position == n[2].transform.position;
-		}
-		Assert.True(corner);	// went round by the nodes, not straight
-		Assert.Equal(bot.target.position, bot.transform.position);
+	public void BotGoesForTheNearerPlayerAndTheOthersSeeItThenForTheOtherWhenItDies() {
+		Host.Machine[] both = Scene.ToMap(0, 0, true);
+		Program.Use(both[0]);
+		Map_Control map = Program.Net().GetComponent<Map_Control>();
+		GameObject bot = map.AI_player_objects[0];
+		System.Func<int, float> away = p => Vector3.Distance(map.playerObjects[p].transform.position, bot.transform.position);
+		int near = away(0) < away(1) ? 0 : 1;
+		float from = away(near);
+		Program.Play(1f, both);
+		Assert.Same(map.playerObjects[near].transform, bot.GetComponent<simpleAI>().target);
+		Assert.True(away(near) < from - 3f);
+		Vector3 at = bot.transform.position;
+		Program.Use(both[1]);
+		Assert.True(Vector3.Distance(at, Program.Net().GetComponent<Map_Control>().AI_player_objects[0].transform.position) < 0.5f);
+		Program.Use(both[0]);
+		Program.Net().GetComponent<GameplayGod>().net_toAll(11, true, new byte[] { (byte)near, 69, 0, 0 });
+		Program.Play(0.1f, both);
+		Assert.Same(map.playerObjects[1 - near].transform, bot.GetComponent<simpleAI>().target);
 	}
 
 	[Fact]

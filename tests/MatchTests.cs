@@ -103,21 +103,33 @@ public class MatchTests {
 	}
 
 	[Fact]
-	public void BreedingOverStartsTheRound() {
-		Build("0_TheHunt", Scene.client);
-		GameObject[] players = { new GameObject("p0"), new GameObject("p1") };
-		foreach (GameObject p in players) { p.AddComponent<Rigidbody>().isKinematic = true; p.AddComponent<BoxCollider>(); p.AddComponent<shared_functions>(); }
-		Scene.map.playerObjects = players;
-		Scene.map.AI_player_objects = new GameObject[1];
-		Scene.lobby.AI_names_.Add("Cubert");
-		Scene.map.localPlayerNumber = 1;
-		Scene.map.disableControls = true;
-		Scene.Send(Scene.host, Scene.client, 3);
-		Host.Frame();
-		Assert.Equal(1, SteamMatchmaking.GetNumLobbyMembers(Scene.lobbyId));
-		Assert.Equal(new int[3], Scene.map.scores);
-		Assert.False(Scene.map.disableControls);
-		Assert.All(players, p => Assert.False(p.GetComponent<Rigidbody>().isKinematic));
+	public void AfterBreedingEveryoneSpawnsWithTheirCreatureAndTheClockRuns() {
+		Host.Machine[] both = Scene.ToMap(0, 0, true);
+		for (int me = 0; me < 2; me++) {
+			Program.Use(both[me]);
+			Map_Control map = Program.Net().GetComponent<Map_Control>();
+			int[] spawns = Program.Net().GetComponent<GameplayGod>().initialSpawns;
+			saverLoader saver = GameObject.FindGameObjectWithTag("jesus").GetComponent<saverLoader>();
+			Assert.Equal(me, map.localPlayerNumber);
+			Assert.True(map.playerObjects[me].GetComponent<shared_functions>().localPlayer);
+			for (int p = 0; p < 2; p++) {
+				Assert.True(map.playerObjects[p].transform.position.x == map.spawnPoints[spawns[p]].transform.position.x);
+				Assert.Equal(Program.Bred(p == 0), saver.describeCreature(map.playerObjects[p].GetComponent<shared_functions>().mycreature));
+			}
+			Assert.Equal("-1 0 0 0 1.2 1.2 1.2 0.5 0.5 0.9\n", saver.describeCreature(map.AI_player_objects[0].GetComponent<shared_functions>().mycreature));
+			Assert.Equal(me == 0, map.AI_player_objects[0].GetComponent<simpleAI>().enabled);
+			Assert.False(map.disableControls);
+			Assert.Equal("2:59", Program.Net().GetComponent<GameplayGod>().pregame_fade.GetComponent<pregame_fade_scr>().clock.text);
+		}
+		Program.Use(both[0]);
+		Map_Control m = Program.Net().GetComponent<Map_Control>();
+		GameObject bob = m.playerObjects[1];
+		GameObject.FindGameObjectWithTag("perklister").GetComponent<perkLister>().recieved_spawn_weapon(0);
+		m.try_pickup_weapon(1, 0);
+		Assert.Same(bob.GetComponent<shared_functions>().mycreature.GetComponent<cubeParent>().shoulder.transform, bob.GetComponent<weaponCTR>().weaponModel.transform.parent);
+		Program.Net().GetComponent<GameplayGod>().net_toAll(12, true, new byte[] { 1, 0 }); // Bob is in play already
+		Assert.Contains("encountered zombie bug...", Host.logged);
+		Assert.Same(bob, m.playerObjects[1]);
 	}
 
 	[Fact]

@@ -23,6 +23,7 @@ public class RoundTests {
 		p.gameObject.AddComponent<BoxCollider>();
 		foreach (System.Type t in new[] { typeof(shared_functions), typeof(creature_animator), typeof(player_local_hunting), typeof(powerupCTR), typeof(weaponCTR) }) p.gameObject.AddComponent(t);
 		if (bot) p.GetComponent<shared_functions>().AI_controller = p.gameObject.AddComponent<simpleAI>().gameObject;
+		if (bot) p.GetComponent<simpleAI>().enabled = false; // packet 12 turns it on at the host
 		return Host.MakePrefab(p.gameObject);
 	}
 

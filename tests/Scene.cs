@@ -50,9 +50,27 @@ public static class Scene {
 		lobby.host = me == host;
 		lobby.inLobby = true;
 		lobby.current_lobbyID = (ulong)lobbyId;
-		Host.Frame();
-		lobby.rebuildPlayers(false);
+		Host.Frame(); // the lobby's members are listed (LobbyChatUpdate_t)
 		god.game_host_ID = host;
+	}
+
+	// the game from the start: Alice hosts, Bob joins; Alice picks the game type and map (and a bot), starts; both breed for a second and load the map
+	public static Host.Machine[] ToMap(int gametype, int map, bool bot) {
+		Host.Reset();
+		SteamHost.Reset();
+		Host.Machine a = Program.Machine(Program.alice, true), b = Program.Machine(Program.bob, false);
+		SteamHost.CreateLobby(lobbyId, Program.alice, Program.bob);
+		Program.Play(1.5f, a, b);
+		Program.Use(a);
+		mainMenu_ctr menu = Camera.main.GetComponent<mainMenu_ctr>();
+		menu.click_gamemode_button(gametype, 0, "");
+		menu.click_gamemode_button(map, 1, "");
+		if (bot) Camera.main.GetComponent<botSelectionControl>().addBot(1, 0);
+		Program.Net().GetComponent<lobbyGod>().HOST_UPDATE_BOTLIST(false, CSteamID.Nil);
+		menu.host_change_setting(1, 1);
+		menu.start_button();
+		Program.Play(4f, a, b);
+		return new[] { a, b };
 	}
 
 	// `from` sends a packet to `to`, as that machine's GameplayGod would; it waits in the inbox

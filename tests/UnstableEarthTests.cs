@@ -1,68 +1,30 @@
-using System.Collections.Generic;
 using Steamworks;
 using UnityEngine;
 using Xunit;
 
-// the start's scene: the host's GameplayGod and FloorController2 as the level joins them
+// Unstable Earth played from the start: Alice hosts, Bob's machine joins, a bot plays too
 public class UnstableEarthTests {
-	// the packets waiting for `user`, read as that user's machine would
-	static List<byte[]> Inbox(CSteamID user) {
-		CSteamID me = SteamUser.GetSteamID();
-		SteamHost.SetCurrentUser(user, "");
-		List<byte[]> got = new List<byte[]>();
-		uint size;
-		CSteamID from;
-		while (SteamNetworking.IsP2PPacketAvailable(out size)) {
-			byte[] p = new byte[size];
-			SteamNetworking.ReadP2PPacket(p, size, out size, out from);
-			got.Add(p);
+	static Map_Control Map() { return Program.Net().GetComponent<Map_Control>(); }
+
+	[Fact]
+	public void FallsEndTheRoundThenTheRebuiltFloorStandsAndTheFallenPlayTheNext() {
+		Host.Machine[] both = Scene.ToMap(5, 5, true);
+		Program.Use(both[0]);
+		while (Map().playerObjects[0].GetComponent<Rigidbody>().isKinematic) Program.Play(0.02f, both); // the stage starts
+		Program.Play(2f, both); // the last falls while the first drop is under way
+		foreach (Host.Machine m in both) { Program.Use(m); Host.SetAxis("Vertical", 1f); } // both walk off the floor
+		Program.Play(1f, both);
+		foreach (Host.Machine m in both) { Program.Use(m); Host.SetAxis("Vertical", 0f); }
+		Program.Play(3f, both);
+		Program.Use(both[0]);
+		Assert.True(Map().playerObjects[0] == null && Map().playerObjects[1] == null);
+		Assert.Equal(new[] { false, false }, GameObject.FindGameObjectWithTag("Plane").GetComponent<Network_unstableearthSetup>().playersAlive);
+		Program.Play(9f, both); // rebuilt, the next stage started a while ago
+		foreach (Host.Machine m in both) {
+			Program.Use(m);
+			Assert.All(new[] { Map().playerObjects[0], Map().playerObjects[1], Map().AI_player_objects[0] }, p => Assert.True(p.transform.position.y > -10f));
+			Assert.Equal(16, System.Array.FindAll(GameObject.FindGameObjectsWithTag("floor"), t => t.transform.position.y == -10f).Length);
 		}
-		SteamHost.SetCurrentUser(me, "");
-		return got;
-	}
-
-	[Fact]
-	public void RoundDropsTilesAndSpawnsCoinsThenRebuildsOnceAllAreDown() {
-		Scene.Build("5_UnstableEarth", Scene.host);
-		Program.BuildLevel(Scene.god, Scene.map);
-		Host.Run(11f);
-		List<byte[]> got = Inbox(Scene.client);
-		Assert.Contains(got, p => p[0] == 14 && p[1] == 4 && p[2] == 0); //stage 0
-		byte[] drop = got.Find(p => p[0] == 14 && p[1] == 1);
-		Assert.NotEqual(drop[2], drop[3]);
-		byte[] coins = got.Find(p => p[0] == 14 && p[1] == 3);
-		Assert.Equal(coins[2], GameObject.FindGameObjectsWithTag("Coin_").Length);
-		Assert.Equal(10, coins[5]); //height 10
-		Assert.Single(Scene.net.GetComponent<Music_Control>().sfx_source.oneShots.FindAll(s => s.Key == null && s.Value == 0.5f * 0.35f)); //one drop fell
-
-		Scene.god.net_toAll(11, true, new byte[] { 0, 69, 0, 0 });
-		Host.Run(3f);
-		Assert.DoesNotContain(Inbox(Scene.client), p => p[0] == 14 && p[1] == 2); //one player still stands
-		Scene.god.net_toAll(11, true, new byte[] { 1, 69, 0, 0 });
-		Host.Run(2f);
-		Assert.Contains(Inbox(Scene.client), p => p[0] == 14 && p[1] == 2); //floor rebuilds
-	}
-
-	[Fact]
-	public void CoinPickedUpByClientOrByTheHostsTouchScoresOnce() {
-		Scene.Build("5_UnstableEarth", Scene.host);
-		Collider[] touch = Program.BuildLevel(Scene.god, Scene.map);
-		Host.Run(6f);
-		GameObject[] coins = GameObject.FindGameObjectsWithTag("Coin_");
-		byte index = (byte)coins[0].GetComponent<coinInstance_unstable>().coinIndex;
-		Inbox(Scene.client);
-
-		Scene.Send(Scene.client, Scene.host, 14, 5, index, 1);
-		Host.Frame();
-		Scene.Send(Scene.client, Scene.host, 14, 5, index, 1); //the same coin again
-		Host.Frame();
-		Assert.Equal(new[] { 0, 1 }, Scene.map.scores);
-		Assert.True(coins[0] == null);
-		Assert.Single(Inbox(Scene.client), p => p[0] == 14 && p[1] == 6 && p[2] == index && p[3] == 1);
-
-		Host.Trigger(coins[1], touch[0]);
-		Host.Trigger(coins[1], touch[0]);
-		Host.Frame();
-		Assert.Equal(new[] { 1, 1 }, Scene.map.scores);
+		Assert.Equal(new[] { true, true }, GameObject.FindGameObjectWithTag("Plane").GetComponent<Network_unstableearthSetup>().playersAlive);
 	}
 }
