@@ -15,6 +15,8 @@ public class Program {
 	public static readonly CSteamID lobbyId = (CSteamID)4000UL;
 	public static readonly Dictionary<CSteamID, string> names = new Dictionary<CSteamID, string> { { alice, "Alice" }, { bob, "Bob" }, { carl, "Carl" } };
 	static readonly Dictionary<Host.Machine, CSteamID> users = new Dictionary<Host.Machine, CSteamID>();
+	static readonly Dictionary<int, string> packets = new Dictionary<int, string> { { 1, "a chat line" }, { 2, "the game settings: the game starts" }, { 3, "breeding is over" },
+		{ 15, "a setting" }, { 21, "Alice's creature" }, { 22, "Alice has his creature" }, { 24, "breeding ends" }, { 28, "the ready check" }, { 34, "the bot list" } };
 	// the creature a player breeds, one cube a line (saverLoader's format); the host's is bigger
 	public static string Bred(bool host) { return "-1 0 0 0 1 " + (host ? 2 : 1) + " 1 0.2 0.6 0.2\n0 0 0.8 0 0.6 0.6 0.6 0.9 0.8 0.1\n"; }
 
@@ -37,12 +39,10 @@ public class Program {
 		Net().GetComponent<Map_Control>().sendChat("ready?");
 		Camera.main.GetComponent<mainMenu_ctr>().start_button();
 		Bob(29, 1); // Bob is connected to everyone
-		float t = 0f;
 		bool fell = false;
 		for (int frame = 0; frame < 6000; frame++) {
 			Play(0.02f, a);
-			t += 0.02f;
-			foreach (byte[] p in BobsInbox(t)) {
+			foreach (byte[] p in BobsInbox()) {
 				if (p[0] == 21) { Bob(22); Bob(21, Net().GetComponent<GameplayGod>().SerializeObject(Bred(false))); Bob(23); }
 				if (p[0] == 14 && p[1] == 3 && p[2] > 1) Bob(14, 5, (byte)(p[3] + 1), 1); // Bob touches the second coin
 			}
@@ -50,7 +50,7 @@ public class Program {
 			if (Application.loadedLevelName == "5_UnstableEarth" && map.playerObjects[1] != null) {
 				GameObject me = map.playerObjects[0];
 				Host.SetAxis("Vertical", me != null && me.GetComponent<Rigidbody>().isKinematic == false ? 1f : 0f); // Alice walks off the floor
-				if (!fell && t > 20f) { // Bob steps off the edge
+				if (!fell && Time.time > 22f) { // Bob steps off the edge
 					fell = true;
 					byte[] step = new byte[37];
 					step[0] = 1;
@@ -75,7 +75,7 @@ public class Program {
 	}
 
 	// what Bob's machine receives from the host, read as Bob and printed
-	static List<byte[]> BobsInbox(float t) {
+	static List<byte[]> BobsInbox() {
 		SteamHost.SetCurrentUser(bob, "Bob");
 		List<byte[]> got = new List<byte[]>();
 		uint size;
@@ -84,7 +84,7 @@ public class Program {
 			byte[] p = new byte[size];
 			SteamNetworking.ReadP2PPacket(p, size, out size, out from);
 			got.Add(p);
-			string what = "packet " + p[0];
+			string what = packets.ContainsKey(p[0]) ? packets[p[0]] : "packet " + p[0];
 			if (p[0] == 14) {
 				switch (p[1]) {
 					case 1: what = "tiles " + p[2] + " and " + p[3] + " drop"; break;
@@ -95,7 +95,7 @@ public class Program {
 				}
 			} else if (p[0] == 11) what = "player " + p[1] + " died";
 			else if (p[0] == 12) what = "player " + p[1] + " spawns at " + p[2];
-			if (p[0] != 0 && p[0] != 4 && p[0] != 33) Console.WriteLine("t=" + t.ToString("0.0") + "s Bob receives: " + what);
+			if (p[0] != 0 && p[0] != 4 && p[0] != 33) Console.WriteLine("t=" + Time.time.ToString("0.0") + "s Bob receives: " + what);
 		}
 		SteamHost.SetCurrentUser(alice, "Alice");
 		return got;

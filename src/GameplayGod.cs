@@ -91,6 +91,7 @@ public class GameplayGod : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if (GetComponent<lobbyGod>().steam_started){
+			SteamAPI.RunCallbacks(); //Steam's events (new sessions, lobby changes) before the packets
 			getNetworkData();
 		}
 

@@ -22,12 +22,6 @@ public class lobbyGod : MonoBehaviour {
 		StartCoroutine(packet_repeater);
 	}
 
-	void Update () {
-		if (steam_started){
-			SteamAPI.RunCallbacks();
-		}
-	}
-
 	//in the lobby, everyone says welcome (0) to the others about once a second, until the game starts (2 stops it)
 	private IEnumerator welcome_repeater(){
 		while (true){

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -34,6 +35,36 @@ public class LoadWindowTests {
 
 	static T Part<T>(int button, string child) where T : Component => load.loadButtons[button].transform.Find(child).GetComponent<T>();
 	static void Click(int button) => load.loadButtons[button].GetComponent<loadButtonScr>().clicked();
+
+	// Alice hosts with three creature files, Bob is in the lobby, Carl joins later
+	[Fact]
+	public void TheHostSharesPickedCreaturesWithTheLobbyAndLaterJoinersAndWithdrawsOne() {
+		Host.Reset();
+		Steamworks.SteamHost.Reset();
+		Host.Machine a = Program.Machine(Program.alice, true), b = Program.Machine(Program.bob, false);
+		Steamworks.SteamHost.CreateLobby(Scene.lobbyId, Program.alice, Program.bob);
+		Program.Play(1.5f, a, b);
+		Program.Use(a);
+		foreach (string n in new[] { "ant", "bee", "cat" }) Creature("_CustomCreatures", n, ".tbxx", 10);
+		load = Program.Net().GetComponent<Extra_Control>().loadWindow.GetComponent<loadControl>();
+		load.populate_list();
+		string[] picked = { Part<Text>(0, "Text").text, Part<Text>(2, "Text").text };
+		foreach (int i in new[] { 0, 2, 5 }) { Click(i); load.ok_clicked(); } // 5 is empty
+		Program.Play(0.5f, a, b);
+		Host.Machine c = Program.Machine(Program.carl, false);
+		Steamworks.SteamHost.JoinLobby(Scene.lobbyId, Program.carl);
+		Program.Play(2f, a, b, c);
+		Program.Use(a);
+		Assert.Empty(Program.Net().GetComponent<Extra_Control>().ticket_thefile_);
+		Assert.Equal(picked, Camera.main.GetComponent<mainMenu_ctr>().customNames);
+		Camera.main.GetComponent<mainMenu_ctr>().host_remove_creature(picked[0]);
+		Program.Play(0.5f, a, b, c);
+		foreach (Host.Machine m in new[] { b, c }) {
+			Program.Use(m);
+			Assert.Equal(picked[1], GameObject.FindGameObjectWithTag("jesus").GetComponent<saverLoader>().creatureNames[4..].Single());
+			Assert.Equal(picked[1], Camera.main.GetComponent<mainMenu_ctr>().creatures_text.text);
+		}
+	}
 
 	[Fact]
 	public void CreaturesShowTheirOwnPictures() {

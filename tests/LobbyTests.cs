@@ -47,26 +47,48 @@ public class LobbyTests {
 		g.clickme();
 	}
 
+	// Alice hosts with a bot and a creature to share; Bob and Carl join after her list was built; each machine says welcome every second
 	[Fact]
-	public void JoinSendsSettingsBotsAndCreaturesOnce() {
-		Build(Scene.host);
-		string dir = Path.Combine(Application.dataPath, "StreamingAssets", "_CustomCreatures");
-		Directory.CreateDirectory(dir);
-		File.WriteAllText(Path.Combine(dir, "frog.tbxx"), "cubes");
-		menu.customNames.Add("frog");
-		Scene.cam.GetComponent<botSelectionControl>().addBot(2, 0);
-		Scene.Send(Scene.client, Scene.host, 0);
-		Scene.Send(Scene.client, Scene.host, 0);
-		Host.Frame();
-		Assert.Equal(1, menu.totalConnected);
-		Assert.Contains("Connected to Bob.", chat);
-		var got = Inbox(Scene.client);
-		Assert.Equal(4, got.Count);
-		Assert.Equal(new byte[] { 15, 1, 60 }, got[0]);
-		Assert.Equal(new byte[] { 15, 2, 180 }, got[1]);
-		Assert.Equal(new byte[] { 34, 1, 0, 2 }, got[2]);
-		Assert.Equal(25, got[3][0]);
-		Assert.Equal("frog", Scene.net.GetComponent<Extra_Control>().ticket_thefile_.Single());
+	public void JoinersConnectGetTheLobbyChatAndStartOnlyOnFreshAnswers() {
+		Host.Reset();
+		SteamHost.Reset();
+		Host.Machine a = Program.Machine(Program.alice, true);
+		SteamHost.CreateLobby(Scene.lobbyId, Program.alice);
+		File.WriteAllText(Path.Combine(Application.dataPath, "StreamingAssets", "_CustomCreatures", "frog.tbxx"), "-1 0 0 0 1 1 1 1 0 0");
+		Camera.main.GetComponent<mainMenu_ctr>().customNames.Add("frog");
+		Camera.main.GetComponent<botSelectionControl>().addBot(2, 0);
+		Program.Play(0.5f, a);
+		Host.Machine b = Program.Machine(Program.bob, false), c = Program.Machine(Program.carl, false);
+		Program.Play(0.7f, a, b, c);
+		SteamHost.JoinLobby(Scene.lobbyId, Program.bob);
+		SteamHost.JoinLobby(Scene.lobbyId, Program.carl);
+		Program.Play(0.5f, a, b, c); // Alice has both joiners' welcome, they not yet hers
+		for (int i = 0; i < 3; i++) { Program.Use(a); Camera.main.GetComponent<mainMenu_ctr>().start_button(); Program.Play(0.06f, a, b, c); }
+		Program.Use(b);
+		Assert.Contains("CAN'T START GAME!", Program.Net().GetComponent<Map_Control>().chatBox.text);
+		Program.Use(a);
+		Assert.Contains("Bob has not fully connected yet.", Program.Net().GetComponent<Map_Control>().chatBox.text);
+		Assert.False(Program.Net().GetComponent<GameplayGod>().goto_netBreed);
+		Program.Play(1f, a, b, c);
+		Program.Use(a);
+		Camera.main.GetComponent<mainMenu_ctr>().host_change_setting(2, 300);
+		Program.Net().GetComponent<Map_Control>().sendChat("go?");
+		Program.Use(c);
+		Program.Net().GetComponent<Map_Control>().sendChat("yes");
+		Program.Play(0.5f, a, b, c);
+		foreach (Host.Machine m in new[] { a, b, c }) {
+			Program.Use(m);
+			Assert.Equal(2, Camera.main.GetComponent<mainMenu_ctr>().totalConnected);
+			Assert.Equal(255, Camera.main.GetComponent<mainMenu_ctr>().roundsecs);
+			Assert.Equal(new[] { "Wobbles" }, Program.Net().GetComponent<lobbyGod>().AI_names_);
+			Assert.Contains("Alice: go?</color><color=#FFFFFF>\nCarl: yes", Program.Net().GetComponent<Map_Control>().chatBox.text);
+			if (m != a) Assert.Equal("frog", GameObject.FindGameObjectWithTag("jesus").GetComponent<saverLoader>().creatureNames[4]);
+		}
+		Program.Use(a);
+		Assert.Empty(Program.Net().GetComponent<Extra_Control>().ticket_thefile_);
+		Camera.main.GetComponent<mainMenu_ctr>().start_button();
+		Program.Play(0.1f, a, b, c);
+		foreach (Host.Machine m in new[] { a, b, c }) { Program.Use(m); Assert.True(Program.Net().GetComponent<GameplayGod>().goto_netBreed); }
 	}
 
 	[Fact]
@@ -109,20 +131,6 @@ public class LobbyTests {
 		var got = Inbox(Scene.client);
 		Assert.Equal(new byte[] { 16, 0 }, got[0]);
 		Assert.Equal(new byte[] { 34, 1, 0, 1 }, got[1]);
-	}
-
-	[Fact]
-	public void ReadyCheckAnswersByConnections() {
-		Build(Scene.client);
-		Scene.Send(Scene.host, Scene.client, 28, 1);
-		Host.Frame();
-		Assert.Contains("CAN'T START", chat);
-		Scene.Send(Scene.host, Scene.client, 0);
-		Scene.Send(Scene.host, Scene.client, 28, 1);
-		Host.Frame();
-		var got = Inbox(Scene.host);
-		Assert.Equal(new byte[] { 29, 0 }, got[0]);
-		Assert.Equal(new byte[] { 29, 1 }, got[1]);
 	}
 
 	[Fact]

@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -63,25 +62,6 @@ public class MatchTests {
 	}
 
 	[Fact]
-	public void SettingsStopRepeaterAndGoToBreeding() {
-		Build("CONNECT", Scene.client);
-		int ticks = 0;
-		IEnumerator Repeat() { while (true) { ticks++; yield return null; } }
-		Scene.lobby.packet_repeater = Repeat();
-		Scene.lobby.StartCoroutine(Scene.lobby.packet_repeater);
-		Settings(40);
-		int stopped = ticks;
-		Host.Run(0.1f);
-		Assert.Equal(stopped, ticks);
-		Assert.Equal(new[] { "lvl 0", "lvl 1" }, Scene.map.stats_levels);
-		Assert.Equal(new[] { 4, 7 }, Scene.god.initialSpawns);
-		Assert.Equal(180, Scene.god.pregame_fade.GetComponent<pregame_fade_scr>().gamesecs);
-		Assert.Equal(40, Scene.map.breedSeconds);
-		Assert.All(new System.Array[] { extra.player_creature_constituents, extra.who_has_acknowledged, extra.host_areweready }, a => Assert.Equal(2, a.Length));
-		Assert.Equal("_breed", Application.loadedLevelName);
-	}
-
-	[Fact]
 	public void HandshakeCarriesCreaturesThenMapLoads() {
 		Build("CONNECT", Scene.host);
 		Settings(1);
@@ -130,6 +110,10 @@ public class MatchTests {
 		Program.Net().GetComponent<GameplayGod>().net_toAll(12, true, new byte[] { 1, 0 }); // Bob is in play already
 		Assert.Contains("encountered zombie bug...", Host.logged);
 		Assert.Same(bob, m.playerObjects[1]);
+		Program.Net().GetComponent<GameplayGod>().net_toAll(11, true, new byte[] { 1, 0, 0, 0 }); // Alice kills Bob
+		Program.Play(5.1f, both);
+		foreach (Host.Machine me in both) { Program.Use(me); Assert.True(Program.Net().GetComponent<Map_Control>().playerObjects[1].GetComponent<creature_animator>().active_); }
+		Assert.Equal("GUIrespawn_out", Program.Net().GetComponent<Map_Control>().respawn_widget.GetComponent<Animation>().queued[^1]);
 	}
 
 	[Fact]

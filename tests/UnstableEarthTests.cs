@@ -11,7 +11,10 @@ public class UnstableEarthTests {
 		Host.Machine[] both = Scene.ToMap(5, 5, true);
 		Program.Use(both[0]);
 		while (Map().playerObjects[0].GetComponent<Rigidbody>().isKinematic) Program.Play(0.02f, both); // the stage starts
-		Program.Play(2f, both); // the last falls while the first drop is under way
+		Program.Play(2f, both); // coins fall; the last falls while the first drop is under way
+		Program.Use(both[1]);
+		byte coin = (byte)GameObject.FindGameObjectWithTag("Coin_").GetComponent<coinInstance_unstable>().coinIndex;
+		for (int i = 0; i < 2; i++) { Program.Net().GetComponent<GameplayGod>().net_toHost(14, new byte[] { 5, coin, 1 }, true); Program.Play(0.1f, both); } // Bob's touch, twice
 		foreach (Host.Machine m in both) { Program.Use(m); Host.SetAxis("Vertical", 1f); } // both walk off the floor
 		Program.Play(1f, both);
 		foreach (Host.Machine m in both) { Program.Use(m); Host.SetAxis("Vertical", 0f); }
@@ -23,6 +26,7 @@ public class UnstableEarthTests {
 		foreach (Host.Machine m in both) {
 			Program.Use(m);
 			Assert.All(new[] { Map().playerObjects[0], Map().playerObjects[1], Map().AI_player_objects[0] }, p => Assert.True(p.transform.position.y > -10f));
+			Assert.Equal(new[] { 0, 1, 0 }, Map().scores);
 			Assert.Equal(16, System.Array.FindAll(GameObject.FindGameObjectsWithTag("floor"), t => t.transform.position.y == -10f).Length);
 		}
 		Assert.Equal(new[] { true, true }, GameObject.FindGameObjectWithTag("Plane").GetComponent<Network_unstableearthSetup>().playersAlive);
