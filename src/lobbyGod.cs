@@ -37,6 +37,9 @@ public class lobbyGod : MonoBehaviour {
 		if (dont_change_list){return;}
 		Camera.main.GetComponent<mainMenu_ctr>().removeAllPlayers();
 		rebuildPlayers(false);
+		//whoever left or was kicked is no longer connected
+		fully_connected_.RemoveAll(who => !GetComponent<GameplayGod>().lobby_members_.Contains(who));
+		Camera.main.GetComponent<mainMenu_ctr>().totalConnected = fully_connected_.Count;
 	}
 
 	//the lobby's members, in the lobby's order, are the players.

@@ -47,17 +47,18 @@ public class LobbyTests {
 		g.clickme();
 	}
 
-	// Alice hosts with a bot and a creature to share; Bob and Carl join after her list was built; each machine says welcome every second
+	// Alice hosts with a bot; Bob and Carl join after her list was built; each machine says welcome every second; she adds a bot, kicks Carl, shares a creature
 	[Fact]
 	public void JoinersConnectGetTheLobbyChatAndStartOnlyOnFreshAnswers() {
 		Host.Reset();
 		SteamHost.Reset();
 		Host.Machine a = Program.Machine(Program.alice, true);
 		SteamHost.CreateLobby(Scene.lobbyId, Program.alice);
-		File.WriteAllText(Path.Combine(Application.dataPath, "StreamingAssets", "_CustomCreatures", "frog.tbxx"), "-1 0 0 0 1 1 1 1 0 0");
-		Camera.main.GetComponent<mainMenu_ctr>().customNames.Add("frog");
-		Camera.main.GetComponent<botSelectionControl>().addBot(2, 0);
+		string frog = Path.Combine(Application.dataPath, "StreamingAssets", "_CustomCreatures", "frog");
+		File.WriteAllText(frog + ".tbxx", "-1 0 0 0 1 1 1 1 0 0");
+		File.WriteAllBytes(frog + ".png", new Texture2D(9, 9).EncodeToPNG());
 		Program.Play(0.5f, a);
+		Camera.main.GetComponent<botSelectionControl>().host_add_bot(2);
 		Host.Machine b = Program.Machine(Program.bob, false), c = Program.Machine(Program.carl, false);
 		Program.Play(0.7f, a, b, c);
 		SteamHost.JoinLobby(Scene.lobbyId, Program.bob);
@@ -73,22 +74,45 @@ public class LobbyTests {
 		Program.Use(a);
 		Camera.main.GetComponent<mainMenu_ctr>().host_change_setting(2, 300);
 		Program.Net().GetComponent<Map_Control>().sendChat("go?");
+		Camera.main.GetComponent<botSelectionControl>().host_add_bot(3);
 		Program.Use(c);
 		Program.Net().GetComponent<Map_Control>().sendChat("yes");
+		Program.Use(b);
+		Camera.main.GetComponent<botSelectionControl>().host_add_bot(0); // not the host: nothing
 		Program.Play(0.5f, a, b, c);
 		foreach (Host.Machine m in new[] { a, b, c }) {
 			Program.Use(m);
 			Assert.Equal(2, Camera.main.GetComponent<mainMenu_ctr>().totalConnected);
 			Assert.Equal(255, Camera.main.GetComponent<mainMenu_ctr>().roundsecs);
-			Assert.Equal(new[] { "Wobbles" }, Program.Net().GetComponent<lobbyGod>().AI_names_);
+			Assert.Equal(new[] { "Alice", "Bob", "Carl", "Wobbles", "Spike" }, Camera.main.GetComponent<mainMenu_ctr>().menu_players.Select(p => p.name));
 			Assert.Contains("Alice: go?</color><color=#FFFFFF>\nCarl: yes", Program.Net().GetComponent<Map_Control>().chatBox.text);
-			if (m != a) Assert.Equal("frog", GameObject.FindGameObjectWithTag("jesus").GetComponent<saverLoader>().creatureNames[4]);
 		}
+		Program.Use(a);
+		Camera.main.GetComponent<mainMenu_ctr>().menu_players[2].GetComponent<kick_player_scr>().do_kick(); // Carl
+		Program.Play(0.5f, a, b, c);
+		Program.Use(c);
+		Assert.False(Program.Net().GetComponent<lobbyGod>().inLobby);
+		Assert.Empty(Camera.main.GetComponent<mainMenu_ctr>().menu_players);
+		Assert.Contains("kicked", Program.Net().GetComponent<Map_Control>().chatBox.text);
+		Program.Use(a);
+		Camera.main.GetComponent<mainMenu_ctr>().menu_players[2].GetComponent<kick_player_scr>().do_kick(); // Wobbles
+		loadControl load = Program.Net().GetComponent<Extra_Control>().loadWindow.GetComponent<loadControl>();
+		load.populate_list();
+		load.loadButtons[0].GetComponent<loadButtonScr>().clicked();
+		load.ok_clicked(); // Alice shares the frog
+		Program.Play(0.5f, a, b);
+		foreach (Host.Machine m in new[] { a, b }) {
+			Program.Use(m);
+			Assert.Equal(1, Camera.main.GetComponent<mainMenu_ctr>().totalConnected);
+			Assert.Equal(new[] { m == a ? Program.bob : Program.alice }, Program.Net().GetComponent<lobbyGod>().fully_connected_);
+			Assert.Equal(new[] { "Alice", "Bob", "Spike" }, Camera.main.GetComponent<mainMenu_ctr>().menu_players.Select(p => p.name));
+		}
+		Assert.Equal("frog", GameObject.FindGameObjectWithTag("jesus").GetComponent<saverLoader>().creatureNames[4]);
 		Program.Use(a);
 		Assert.Empty(Program.Net().GetComponent<Extra_Control>().ticket_thefile_);
 		Camera.main.GetComponent<mainMenu_ctr>().start_button();
-		Program.Play(0.1f, a, b, c);
-		foreach (Host.Machine m in new[] { a, b, c }) { Program.Use(m); Assert.True(Program.Net().GetComponent<GameplayGod>().goto_netBreed); }
+		Program.Play(0.1f, a, b);
+		foreach (Host.Machine m in new[] { a, b }) { Program.Use(m); Assert.True(Program.Net().GetComponent<GameplayGod>().goto_netBreed); }
 	}
 
 	[Fact]
@@ -100,37 +124,6 @@ public class LobbyTests {
 		Host.Frame();
 		Assert.Contains("<color=#F7FF59>\nAlice: hi</color>", chat);
 		Assert.Contains("<color=#AAAAAA>\n< unresolved player >: hi</color>", chat);
-	}
-
-	[Fact]
-	public void SettingsThenKickTakeClientOut() {
-		Build(Scene.client);
-		Scene.Send(Scene.host, Scene.client, 15, 1, 45);
-		Scene.Send(Scene.host, Scene.client, 15, 2, 120);
-		Scene.Send(Scene.host, Scene.client, 16, 0);
-		Host.Frame();
-		Assert.Equal(45, menu.breedsecs);
-		Assert.Equal(120, menu.roundsecs);
-		Assert.False(Scene.lobby.inLobby);
-		Assert.Equal(1, SteamMatchmaking.GetNumLobbyMembers(Scene.lobbyId));
-		Assert.Empty(menu.menu_players);
-		Assert.Contains("kicked", chat);
-	}
-
-	[Fact]
-	public void HostKicksPlayerAndRemovesBot() {
-		Build(Scene.host);
-		Scene.cam.GetComponent<botSelectionControl>().addBot(0, 0);
-		Scene.cam.GetComponent<botSelectionControl>().addBot(1, 1);
-		menu.removeAllPlayers();
-		Scene.lobby.rebuildPlayers(false);
-		menu.menu_players[1].GetComponent<kick_player_scr>().do_kick();
-		menu.menu_players[2].GetComponent<kick_player_scr>().do_kick();
-		Assert.Equal(new[] { "Cubert" }, Scene.lobby.AI_names_);
-		Assert.Equal("Cubert", menu.menu_players[2].name);
-		var got = Inbox(Scene.client);
-		Assert.Equal(new byte[] { 16, 0 }, got[0]);
-		Assert.Equal(new byte[] { 34, 1, 0, 1 }, got[1]);
 	}
 
 	[Fact]
@@ -148,18 +141,5 @@ public class LobbyTests {
 		Assert.Equal(new byte[] { 0, 1 }, start.Skip(7).OrderBy(b => b));
 		Assert.Equal("Rebirth", Scene.map.gui_gametype.text);
 		Assert.Equal("pick4", menu.chosen_texts[0].text);
-	}
-
-	[Fact]
-	public void BotListRebuildsBotsAndEntries() {
-		Build(Scene.client);
-		Scene.lobby.AI_names_.Add("old");
-		Scene.Send(Scene.host, Scene.client, 34, 2, 0, 3, 1, 1);
-		Host.Frame();
-		Assert.Equal(new[] { "Spike", "Cubert" }, Scene.lobby.AI_names_);
-		Assert.Equal(4, menu.menu_players.Count);
-		kick_player_scr bot = menu.menu_players[3].GetComponent<kick_player_scr>();
-		Assert.False(bot.isReal);
-		Assert.Equal(1, bot.myindex);
 	}
 }
