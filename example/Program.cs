@@ -33,8 +33,7 @@ public class Program {
 		Play(0.5f, a);
 		Camera.main.GetComponent<mainMenu_ctr>().click_gamemode_button(5, 0, "Unstable Earth");
 		Camera.main.GetComponent<mainMenu_ctr>().click_gamemode_button(5, 1, "Unstable Earth");
-		Camera.main.GetComponent<botSelectionControl>().addBot(1, 0); // Alice adds a bot
-		Net().GetComponent<lobbyGod>().HOST_UPDATE_BOTLIST(false, CSteamID.Nil);
+		Camera.main.GetComponent<botSelectionControl>().host_add_bot(1); // Alice adds a bot
 		Camera.main.GetComponent<mainMenu_ctr>().host_change_setting(1, 3); // three seconds of breeding
 		Net().GetComponent<Map_Control>().sendChat("ready?");
 		Camera.main.GetComponent<mainMenu_ctr>().start_button();
@@ -45,6 +44,8 @@ public class Program {
 			foreach (byte[] p in BobsInbox()) {
 				if (p[0] == 21) { Bob(22); Bob(21, Net().GetComponent<GameplayGod>().SerializeObject(Bred(false))); Bob(23); }
 				if (p[0] == 14 && p[1] == 3 && p[2] > 1) Bob(14, 5, (byte)(p[3] + 1), 1); // Bob touches the second coin
+				if (p[0] == 14 && p[1] == 3 && Net().GetComponent<Map_Control>().playerObjects[0] is GameObject alice && alice != null) // Alice's creature touches the first coin
+					Host.Trigger(Array.Find(GameObject.FindGameObjectsWithTag("Coin_"), c => c.GetComponent<coinInstance_unstable>().coinIndex == p[3]), alice.GetComponent<shared_functions>().mycreature.transform.Find("cube/touch").GetComponent<Collider>());
 			}
 			Map_Control map = Net().GetComponent<Map_Control>();
 			if (Application.loadedLevelName == "5_UnstableEarth" && map.playerObjects[1] != null) {
@@ -224,7 +225,7 @@ public class Program {
 		return Host.MakePrefab(p);
 	}
 
-	// a level's ground: spawn points over it, and route nodes on it for the bots (a grid, `size` across, from `corner`)
+	// a level's ground: spawn points and a checkpoint over it, and route nodes on it for the bots (a grid, `size` across, from `corner`)
 	static void Floor(Vector3 corner, float size) {
 		GameObject ground = new GameObject("ground");
 		ground.AddComponent<BoxCollider>();
@@ -232,6 +233,11 @@ public class Program {
 		ground.transform.position = corner;
 		Nodes(corner, size / 3f);
 		for (int i = 0; i < 4; i++) new GameObject("spawn") { tag = "Respawn" }.transform.position = corner + new Vector3(i % 2, 0, i / 2) * size + Vector3.up;
+		CheckpointBehaviour checkpoint = new GameObject("checkpoint") { tag = "checkpoint" }.AddComponent<CheckpointBehaviour>();
+		checkpoint.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+		checkpoint.transform.position = corner + new Vector3(size / 2f, 1f, size / 2f);
+		checkpoint.flare = Part<ParticleSystem>(checkpoint.gameObject, "flare").gameObject;
+		checkpoint.lt = Part<Light>(checkpoint.gameObject, "light").gameObject;
 		perkLister pickups = new GameObject("perklister") { tag = "perklister" }.AddComponent<perkLister>();
 		pickups.spawns = new[] { new GameObject("pickup spawn") };
 		pickups.perkPrefab = Host.MakePrefab(new GameObject("perk") { tag = "perk" });

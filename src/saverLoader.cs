@@ -39,6 +39,12 @@ public class saverLoader : MonoBehaviour {
 			cube.transform.localScale = new Vector3(v[4], v[5], v[6]);
 			cube.AddComponent<Renderer>().material.color = new Color(v[7], v[8], v[9]);
 			cubes.Add(cube);
+			if (holder == root){ //what checkpoints and coins touch: two levels below the root, the cube's size
+				GameObject touch = new GameObject("touch");
+				touch.tag = "Player";
+				touch.transform.SetParent(cube.transform, false);
+				touch.AddComponent<BoxCollider>().isTrigger = true;
+			}
 
 			//the root sits this high above the bottom of its lowest cube.
 			float below = -(cube.transform.position.y - cube.transform.lossyScale.y*0.5f);

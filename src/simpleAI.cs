@@ -34,6 +34,7 @@ public class simpleAI : MonoBehaviour {
 		if (sendTimer >= 0.1f){
 			sendTimer = 0;
 			int ai = System.Array.IndexOf(net.GetComponent<Map_Control>().AI_player_objects, gameObject);
+			if (ai < 0){return;} //died this frame: its slot is empty already
 			net.GetComponent<GameplayGod>().net_toAll(33, false, net.GetComponent<Map_Control>().SerializeTransform(ai, gameObject));
 		}
 	}

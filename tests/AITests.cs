@@ -46,6 +46,10 @@ public class AITests {
 		Program.Net().GetComponent<GameplayGod>().net_toAll(11, true, new byte[] { (byte)near, 69, 0, 0 });
 		Program.Play(0.1f, both);
 		Assert.Same(map.playerObjects[1 - near].transform, bot.GetComponent<simpleAI>().target);
+		typeof(simpleAI).GetField("sendTimer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(bot.GetComponent<simpleAI>(), 1f); // its send is due
+		Program.Net().GetComponent<GameplayGod>().net_toAll(11, true, new byte[] { 2, 69, 0, 0 }); // the bot dies
+		Program.Play(0.1f, both);
+		Assert.True(Program.Net().GetComponent<Map_Control>().AI_player_objects[0] == null); // Bob's machine read on
 	}
 
 	[Fact]

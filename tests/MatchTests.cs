@@ -101,8 +101,17 @@ public class MatchTests {
 			Assert.False(map.disableControls);
 			Assert.Equal("2:59", Program.Net().GetComponent<GameplayGod>().pregame_fade.GetComponent<pregame_fade_scr>().clock.text);
 		}
+		Map_Control m = Program.Net().GetComponent<Map_Control>(); // Bob's
+		CheckpointBehaviour cp = GameObject.FindGameObjectWithTag("checkpoint").GetComponent<CheckpointBehaviour>();
+		Host.Trigger(cp.gameObject, Scene.Touch(m.playerObjects[0])); // Alice's creature here: not Bob's to open
+		Assert.True(m.last_checkpoint == Vector3.zero);
+		Host.Trigger(cp.gameObject, Scene.Touch(m.playerObjects[1]));
+		Assert.True(m.last_checkpoint == cp.transform.position && cp.lt.GetComponent<Light>().color == Color.green);
+		m.last_checkpoint = Vector3.one;
+		Host.Trigger(cp.gameObject, Scene.Touch(m.playerObjects[1])); // open already
+		Assert.True(m.last_checkpoint == Vector3.one);
 		Program.Use(both[0]);
-		Map_Control m = Program.Net().GetComponent<Map_Control>();
+		m = Program.Net().GetComponent<Map_Control>();
 		GameObject bob = m.playerObjects[1];
 		GameObject.FindGameObjectWithTag("perklister").GetComponent<perkLister>().recieved_spawn_weapon(0);
 		m.try_pickup_weapon(1, 0);

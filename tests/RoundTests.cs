@@ -23,20 +23,9 @@ public class RoundTests {
 		p.gameObject.AddComponent<BoxCollider>();
 		foreach (System.Type t in new[] { typeof(shared_functions), typeof(creature_animator), typeof(player_local_hunting), typeof(powerupCTR), typeof(weaponCTR) }) p.gameObject.AddComponent(t);
 		if (bot) p.GetComponent<shared_functions>().AI_controller = p.gameObject.AddComponent<simpleAI>().gameObject;
+		if (bot) p.gameObject.AddComponent<AI_functions>();
 		if (bot) p.GetComponent<simpleAI>().enabled = false; // packet 12 turns it on at the host
 		return Host.MakePrefab(p.gameObject);
-	}
-
-	// a creature as the game builds it: root (cubeParent), shoulder, a Player-tagged limb
-	static void Creature(GameObject guy) {
-		cubeParent c = New<cubeParent>("creature");
-		c.height = 1f;
-		c.shoulder = new GameObject("shoulder");
-		c.shoulder.transform.parent = c.transform;
-		Tagged("Player", true).transform.parent = c.shoulder.transform;
-		c.parentPlayer = guy;
-		guy.GetComponent<shared_functions>().mycreature = guy.GetComponent<creature_animator>().creature = c.gameObject;
-		guy.GetComponent<creature_animator>().active_ = true;
 	}
 
 	// this machine is `me`; Alice is player 0, Bob 1, the bot pid 2; spawn points at x = 0, 5, 10 on a floor
@@ -75,9 +64,12 @@ public class RoundTests {
 		fade.fade = Scene.god.pregame_fade.AddComponent<Image>();
 		fade.clock = Label();
 		fade.scoreboard = Label();
-		Creature(map.spawnPlayer(0, 0));
-		Creature(map.spawnPlayer(1, 1));
-		Creature(map.spawnAIplayer(0, 2));
+		New<navmesh_functions>("navGod").tag = "navGod";
+		New<navmesh_point>("node").transform.parent = GameObject.FindGameObjectWithTag("navGod").transform;
+		for (byte p = 0; p < 3; p++) { // the host spawns everyone with the project's creatures
+			map.creatureBuffer[p] = New<saverLoader>("jesus").makeCreature(new[] { "-1 0 -0.5 0 1 1 1 1 1 1" });
+			Scene.Send(Scene.host, me, 12, p, p);
+		}
 		Host.Frame();
 	}
 
@@ -268,23 +260,5 @@ public class RoundTests {
 		Assert.True(map.disableControls);
 		Assert.Equal("Game Over", fade.clock.text);
 		Assert.Single(Sent(Scene.client, 30));
-	}
-
-	[Fact]
-	public void ACheckpointOpensOnceForTheLocalPlayer() {
-		Round(Scene.client);
-		CheckpointBehaviour cp = New<CheckpointBehaviour>("checkpoint");
-		cp.flare = New<ParticleSystem>("flare").gameObject;
-		cp.lt = New<Light>("light").gameObject;
-		cp.transform.position = new Vector3(1, 2, 3);
-		Host.Frame();
-		System.Action<GameObject> touch = g => Host.Trigger(cp.gameObject, Of(g).transform.Find("shoulder/Player").GetComponent<Collider>());
-		touch(map.playerObjects[0]);
-		Assert.True(map.last_checkpoint == Vector3.zero);
-		touch(Bob);
-		Assert.True(map.last_checkpoint == cp.transform.position && cp.lt.GetComponent<Light>().color == Color.green);
-		cp.transform.position = Vector3.one;
-		touch(Bob);
-		Assert.True(map.last_checkpoint == new Vector3(1, 2, 3));
 	}
 }

@@ -65,13 +65,15 @@ public static class Scene {
 		mainMenu_ctr menu = Camera.main.GetComponent<mainMenu_ctr>();
 		menu.click_gamemode_button(gametype, 0, "");
 		menu.click_gamemode_button(map, 1, "");
-		if (bot) Camera.main.GetComponent<botSelectionControl>().addBot(1, 0);
-		Program.Net().GetComponent<lobbyGod>().HOST_UPDATE_BOTLIST(false, CSteamID.Nil);
+		if (bot) Camera.main.GetComponent<botSelectionControl>().host_add_bot(1);
 		menu.host_change_setting(1, 1);
 		menu.start_button();
 		Program.Play(4f, a, b);
 		return new[] { a, b };
 	}
+
+	// the trigger of guy's creature, that checkpoints and coins are touched by
+	public static Collider Touch(GameObject guy) { return guy.GetComponent<shared_functions>().mycreature.transform.Find("cube/touch").GetComponent<Collider>(); }
 
 	// `from` sends a packet to `to`, as that machine's GameplayGod would; it waits in the inbox
 	public static void Send(CSteamID from, CSteamID to, int type, params byte[] msg) {

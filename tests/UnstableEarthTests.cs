@@ -12,9 +12,17 @@ public class UnstableEarthTests {
 		Program.Use(both[0]);
 		while (Map().playerObjects[0].GetComponent<Rigidbody>().isKinematic) Program.Play(0.02f, both); // the stage starts
 		Program.Play(2f, both); // coins fall; the last falls while the first drop is under way
-		Program.Use(both[1]);
-		byte coin = (byte)GameObject.FindGameObjectWithTag("Coin_").GetComponent<coinInstance_unstable>().coinIndex;
-		for (int i = 0; i < 2; i++) { Program.Net().GetComponent<GameplayGod>().net_toHost(14, new byte[] { 5, coin, 1 }, true); Program.Play(0.1f, both); } // Bob's touch, twice
+		Program.Use(both[0]);
+		int[] coins = System.Array.ConvertAll(GameObject.FindGameObjectsWithTag("Coin_"), c => c.GetComponent<coinInstance_unstable>().coinIndex);
+		System.Action<int, int> touch = (p, index) => { // p's creature touches p's copy of that coin
+			Program.Use(both[p]);
+			Host.Trigger(System.Array.Find(GameObject.FindGameObjectsWithTag("Coin_"), c => c.GetComponent<coinInstance_unstable>().coinIndex == index), Scene.Touch(Map().playerObjects[p]));
+		};
+		touch(0, coins[0]);
+		Program.Play(0.02f, both[0]);
+		touch(1, coins[0]); // taken by Alice a frame ago, Bob's machine does not know yet
+		touch(1, coins[1]);
+		Program.Play(0.2f, both);
 		foreach (Host.Machine m in both) { Program.Use(m); Host.SetAxis("Vertical", 1f); } // both walk off the floor
 		Program.Play(1f, both);
 		foreach (Host.Machine m in both) { Program.Use(m); Host.SetAxis("Vertical", 0f); }
@@ -26,7 +34,7 @@ public class UnstableEarthTests {
 		foreach (Host.Machine m in both) {
 			Program.Use(m);
 			Assert.All(new[] { Map().playerObjects[0], Map().playerObjects[1], Map().AI_player_objects[0] }, p => Assert.True(p.transform.position.y > -10f));
-			Assert.Equal(new[] { 0, 1, 0 }, Map().scores);
+			Assert.Equal(new[] { 1, 1, 0 }, Map().scores);
 			Assert.Equal(16, System.Array.FindAll(GameObject.FindGameObjectsWithTag("floor"), t => t.transform.position.y == -10f).Length);
 		}
 		Assert.Equal(new[] { true, true }, GameObject.FindGameObjectWithTag("Plane").GetComponent<Network_unstableearthSetup>().playersAlive);
