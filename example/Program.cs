@@ -45,7 +45,7 @@ public class Program {
 				if (p[0] == 21) { Bob(22); Bob(21, Net().GetComponent<GameplayGod>().SerializeObject(Bred(false))); Bob(23); }
 				if (p[0] == 14 && p[1] == 3 && p[2] > 1) Bob(14, 5, (byte)(p[3] + 1), 1); // Bob touches the second coin
 				if (p[0] == 14 && p[1] == 3 && Net().GetComponent<Map_Control>().playerObjects[0] is GameObject alice && alice != null) // Alice's creature touches the first coin
-					Host.Trigger(Array.Find(GameObject.FindGameObjectsWithTag("Coin_"), c => c.GetComponent<coinInstance_unstable>().coinIndex == p[3]), alice.GetComponent<shared_functions>().mycreature.transform.Find("cube/touch").GetComponent<Collider>());
+					Host.Trigger(Array.Find(GameObject.FindGameObjectsWithTag("Coin_"), c => c.GetComponent<coinInstance_unstable>().coinIndex == p[3]), Touch(alice));
 			}
 			Map_Control map = Net().GetComponent<Map_Control>();
 			if (Application.loadedLevelName == "5_UnstableEarth" && map.playerObjects[1] != null) {
@@ -129,6 +129,9 @@ public class Program {
 		Host.Use(m);
 		SteamHost.SetCurrentUser(users[m], names[users[m]]);
 	}
+
+	// the trigger of guy's creature, that checkpoints and coins are touched by
+	public static Collider Touch(GameObject guy) { return guy.GetComponent<shared_functions>().mycreature.transform.Find("cube/touch").GetComponent<Collider>(); }
 
 	public static GameObject Net() { return GameObject.FindGameObjectWithTag("netManage"); }
 	static saverLoader Saver() { return GameObject.FindGameObjectWithTag("jesus").GetComponent<saverLoader>(); }

@@ -103,12 +103,12 @@ public class MatchTests {
 		}
 		Map_Control m = Program.Net().GetComponent<Map_Control>(); // Bob's
 		CheckpointBehaviour cp = GameObject.FindGameObjectWithTag("checkpoint").GetComponent<CheckpointBehaviour>();
-		Host.Trigger(cp.gameObject, Scene.Touch(m.playerObjects[0])); // Alice's creature here: not Bob's to open
+		Host.Trigger(cp.gameObject, Program.Touch(m.playerObjects[0])); // Alice's creature here: not Bob's to open
 		Assert.True(m.last_checkpoint == Vector3.zero);
-		Host.Trigger(cp.gameObject, Scene.Touch(m.playerObjects[1]));
+		Host.Trigger(cp.gameObject, Program.Touch(m.playerObjects[1]));
 		Assert.True(m.last_checkpoint == cp.transform.position && cp.lt.GetComponent<Light>().color == Color.green);
 		m.last_checkpoint = Vector3.one;
-		Host.Trigger(cp.gameObject, Scene.Touch(m.playerObjects[1])); // open already
+		Host.Trigger(cp.gameObject, Program.Touch(m.playerObjects[1])); // open already
 		Assert.True(m.last_checkpoint == Vector3.one);
 		Program.Use(both[0]);
 		m = Program.Net().GetComponent<Map_Control>();

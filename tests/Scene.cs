@@ -72,9 +72,6 @@ public static class Scene {
 		return new[] { a, b };
 	}
 
-	// the trigger of guy's creature, that checkpoints and coins are touched by
-	public static Collider Touch(GameObject guy) { return guy.GetComponent<shared_functions>().mycreature.transform.Find("cube/touch").GetComponent<Collider>(); }
-
 	// `from` sends a packet to `to`, as that machine's GameplayGod would; it waits in the inbox
 	public static void Send(CSteamID from, CSteamID to, int type, params byte[] msg) {
 		CSteamID me = SteamUser.GetSteamID();

@@ -16,7 +16,7 @@ public class UnstableEarthTests {
 		int[] coins = System.Array.ConvertAll(GameObject.FindGameObjectsWithTag("Coin_"), c => c.GetComponent<coinInstance_unstable>().coinIndex);
 		System.Action<int, int> touch = (p, index) => { // p's creature touches p's copy of that coin
 			Program.Use(both[p]);
-			Host.Trigger(System.Array.Find(GameObject.FindGameObjectsWithTag("Coin_"), c => c.GetComponent<coinInstance_unstable>().coinIndex == index), Scene.Touch(Map().playerObjects[p]));
+			Host.Trigger(System.Array.Find(GameObject.FindGameObjectsWithTag("Coin_"), c => c.GetComponent<coinInstance_unstable>().coinIndex == index), Program.Touch(Map().playerObjects[p]));
 		};
 		touch(0, coins[0]);
 		Program.Play(0.02f, both[0]);
