@@ -335,9 +335,8 @@ public class GameplayGod : MonoBehaviour {
 					StopCoroutine(try_polarizer_achieve);
 				}
 
-				if (packet[2] != 69 && packet[2] != 77){
+				if (packet[2] != 69 && packet[2] != 77 && get_corresponding_player(packet[2]) != null){
 					spotter.transform.position = Camera.main.transform.position;
-					if (get_corresponding_player(packet[2]) == null){return;}
 					killerTransform = get_corresponding_player(packet[2]).GetComponent<shared_functions>().mycreature.transform;
 
 					static_killerTransform = true;
@@ -450,6 +449,9 @@ public class GameplayGod : MonoBehaviour {
 				case 1:
 				
 				if (real_player.GetComponent<shared_functions>().localPlayer){
+					if (try_polarizer_achieve != null){
+						StopCoroutine(try_polarizer_achieve);
+					}
 					try_polarizer_achieve = count_polarizer_survive();
 					StartCoroutine(try_polarizer_achieve);
 				}

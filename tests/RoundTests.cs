@@ -196,6 +196,9 @@ public class RoundTests {
 		Assert.True(creature.activeSelf && creature.transform.position == map.spawnPoints[0].transform.position + Vector3.up);
 		Assert.Equal("GUIrespawn_out", map.respawn_widget.GetComponent<Animation>().queued[^1]);
 		Assert.Same(Bob.transform, Scene.cam.GetComponent<SmoothFollow>().target);
+		Receive(11, 0, 2, 0, 0);
+		Receive(11, 1, 0, 0, 0); // killed by the dead Alice
+		Assert.Null(Bob);
 	}
 
 	[Fact]
