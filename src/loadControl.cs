@@ -111,7 +111,7 @@ public class loadControl : MonoBehaviour {
 	
 	
 	public bool isValidSelection(){
-		return loadButtons[clickIndex_].transform.Find("Text").gameObject.GetComponent<UnityEngine.UI.Text>().text != string.Empty;
+		return clickIndex_ >= 0 && clickIndex_ < 36 && loadButtons[clickIndex_].transform.Find("Text").gameObject.GetComponent<UnityEngine.UI.Text>().text != string.Empty;
 	}
 	
 	
@@ -131,8 +131,8 @@ public class loadControl : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Names come from files with the given extension, each sprite from the .png of the same name;
-	/// entry i pairs name i with sprite i.
+	/// Names come from files with the given extension, each sprite from the .png of the same name
+	/// (blank when there is none); entry i pairs name i with sprite i.
 	/// </summary>
 	private void loadList(string path, string type){
 		DirectoryInfo dir = new DirectoryInfo(path);
@@ -143,10 +143,11 @@ public class loadControl : MonoBehaviour {
 				creatureNames.Add(Path.GetFileNameWithoutExtension(info[i].FullName));
 				creaturePathsObj.Add(info[i].FullName);
 				
-				byte[] fileData = File.ReadAllBytes(Path.ChangeExtension(info[i].FullName, ".png"));
+				string png = Path.ChangeExtension(info[i].FullName, ".png");
 				Texture2D temp_tex2d = new Texture2D(800, 450, TextureFormat.RGB24, false);
 				temp_tex2d.filterMode = FilterMode.Trilinear;
-				temp_tex2d.LoadImage(fileData);
+				if(File.Exists(png)) // without a picture the entry shows blank
+					temp_tex2d.LoadImage(File.ReadAllBytes(png));
 				
 				creatureSprites.Add(Sprite.Create(temp_tex2d, new Rect(0f,0f,800f, 450f), new Vector2(0.5f, 0f), 1f));
 				

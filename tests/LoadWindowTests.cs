@@ -77,6 +77,7 @@ public class LoadWindowTests {
 		for (int a = 0; a < 5; a++)
 			Assert.Equal(10 + System.Array.IndexOf(names, Part<Text>(a, "Text").text), Part<Image>(a, "ImageR").sprite.texture.width);
 		Assert.Equal(string.Empty, Part<Text>(5, "Text").text);
+		Assert.False(load.isValidSelection()); // nothing picked yet
 		Click(2);
 		Click(4);
 		Assert.Equal(new Color(0.47f, 0.47f, 0.47f), Part<Image>(2, "Image").color);
@@ -84,6 +85,9 @@ public class LoadWindowTests {
 		Assert.True(load.isValidSelection());
 		Click(7);
 		Assert.False(load.isValidSelection());
+		File.Delete(Path.ChangeExtension(load.creaturePathsObj[4], ".png")); // Base shows blank
+		load.populate_list();
+		Assert.Equal(800, Part<Image>(4, "ImageR").sprite.texture.width);
 	}
 
 	[Fact]
