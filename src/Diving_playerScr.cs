@@ -8,6 +8,7 @@ public class Diving_playerScr : MonoBehaviour {
 	int stickIndex = 0;
 	bool ignoreBoard;
 	bool isDead;
+	bool flying; //shot off the board, until the next turn
 
 	public float power;//the force of the catapult
 	public float angle;//the angle relative to the horizon
@@ -29,7 +30,8 @@ public class Diving_playerScr : MonoBehaviour {
 
 
 	void Update(){
-		if (Input.GetKeyDown (KeyCode.R) && !isDead) {
+		// the reset key ends a turn in flight; before the shot no next turn would respawn the player
+		if (Input.GetKeyDown (KeyCode.R) && !isDead && flying) {
 			die ();
 		}
 	}
@@ -137,6 +139,7 @@ public class Diving_playerScr : MonoBehaviour {
 		stickIndex = 0;
 		ignoreBoard = false;
 		isDead = false;
+		flying = false;
 
 		// spawns must have an entry for myspawn. The player lands 1 unit right and 0.3 up of it,
 		// with z pinned to initZ_ to keep its lane.
@@ -239,6 +242,7 @@ public class Diving_playerScr : MonoBehaviour {
 		GetComponent <AudioSource>().PlayOneShot(bounce_noises[4], 1);
 
 		shootMe = false;
+		flying = true;
 		// ignoreBoard stays on until ResetPos, so boards are ignored during the whole flight.
 		ignoreBoard = true;
 

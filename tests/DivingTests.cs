@@ -110,6 +110,7 @@ public class DivingTests {
 		Level(false);
 		Diving_ControlScr aim = Scene.cam.GetComponent<Diving_ControlScr>();
 		diver.GetComponent<Diving_playerScr>().myspawn = 2;
+		Host.Press(KeyCode.R); // before the shot it does nothing
 		Shoot();
 		Host.Press(KeyCode.R);
 		Host.Run(4.1f);
