@@ -349,7 +349,8 @@ public class inventoryController : MonoBehaviour {
 	
 	/// <summary>
 	/// Dropping onto an equip slot requires the dragged item's type to match that slot's allowed
-	/// type. Otherwise the two slots swap, which moves the item into an empty one too. Drops
+	/// type, and dragging out of one onto an item requires that item's type to match it. Otherwise
+	/// the two slots swap, which moves the item into an empty one too. Drops
 	/// outside any slot just redraw.
 	/// </summary>
 	public void register_mouseRelease(){
@@ -364,6 +365,10 @@ public class inventoryController : MonoBehaviour {
 				}
 					
 			}
+			// the swap also puts the target's item into the slot dragged from
+			int fromEquip = item_dragging_index - default_numrows*default_buttons_per_row;
+			if(fromEquip >= 0 && working_arr_a[item_mouseover_index] != 0 && item_type[working_arr_a[item_mouseover_index]] != allowedTypeInSpecialSlot[fromEquip])
+				doit = false;
 			if(doit){
 				flag_inventory_organized = true;
 				int buffer = working_arr_a[item_mouseover_index];

@@ -97,6 +97,7 @@ public class InventoryTests {
 		Build(1, 1, 2, 1);
 		Drag(0, 71); // the gem is no torso
 		Drag(1, 70);
+		Drag(70, 0); // the hat onto the gem would swap the gem into the hat slot
 		Assert.Same(inv.item_icons[1], Icon(0));
 		Assert.Same(inv.item_icons[2], Icon(70));
 		Assert.Null(Icon(71));
