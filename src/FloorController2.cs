@@ -153,9 +153,7 @@ public class FloorController2 : MonoBehaviour
 			int a = liveNodes[a_index];
 			liveNodes.RemoveAt(a_index);
 
-			// Int Random.Range excludes the upper bound, so the -1 never selects the last live
-			// tile.
-			int b_index = (int)Mathf.Floor(UnityEngine.Random.Range(0,liveNodes.Count-1));
+			int b_index = (int)Mathf.Floor(UnityEngine.Random.Range(0,liveNodes.Count));
 			int b = liveNodes[b_index];
 			liveNodes.RemoveAt(b_index);
 
