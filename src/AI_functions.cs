@@ -23,7 +23,7 @@ public class AI_functions : MonoBehaviour
 		startNode.GetComponent<navmesh_point>().G_value=0.0f;
 		// stays null if the end is never reached: no route
 		first_on_back_trip = null;
-		A_start_recurse(startNode);
+		A_star_recurse(startNode);
 		
 		
 		//work our way back up the nodes
@@ -62,7 +62,7 @@ public class AI_functions : MonoBehaviour
 	/// <summary>
 	/// Each step recurses once, so stack depth grows with the number of nodes expanded.
 	/// </summary>
-	void A_start_recurse(GameObject node)
+	void A_star_recurse(GameObject node)
 	{
 		if(node==null)
 			return;
@@ -120,7 +120,7 @@ public class AI_functions : MonoBehaviour
 		{
 			// Removing before recursing stops a node from being picked again.
 			open_list.Remove(lowestF);
-			A_start_recurse(lowestF);	//repeat with the node of lowest F
+			A_star_recurse(lowestF);	//repeat with the node of lowest F
 		}
 	}
 	

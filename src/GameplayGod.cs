@@ -41,7 +41,7 @@ public class GameplayGod : MonoBehaviour {
 
 	//creatures list.
 	private List<string> customCreatures_name;
-	private List<string> customCreatures_extensions;
+	private List<string> customCreatures_paths;
 	private List<Sprite> customCreatures_sprites;
 	public List<GameObject> customCreatures_buttons;
 	private List<GameObject> customCreatures_objects;
@@ -59,7 +59,7 @@ public class GameplayGod : MonoBehaviour {
 		lobby_members_ = new List<CSteamID>();
 
 		customCreatures_name = new List<string>();
-		customCreatures_extensions = new List<string>();
+		customCreatures_paths = new List<string>();
 		customCreatures_sprites = new List<Sprite>();
 		customCreatures_buttons = new List<GameObject>();
 		customCreatures_objects = new List<GameObject>();
@@ -82,7 +82,7 @@ public class GameplayGod : MonoBehaviour {
 		}
 		
 		customCreatures_name.Clear();
-		customCreatures_extensions.Clear();
+		customCreatures_paths.Clear();
 		customCreatures_sprites.Clear();
 		customCreatures_buttons.Clear();
 		customCreatures_objects.Clear();
@@ -398,39 +398,39 @@ public class GameplayGod : MonoBehaviour {
 
 
 		}else if (packet[0] == 13){ //receive shrinkwrap or polarizer(1).
-			GameObject real_player = get_corresponding_player(packet[1]);
-			if (real_player == null){return;}
+			GameObject guy = get_corresponding_player(packet[1]);
+			if (guy == null){return;}
 			switch (packet[2]){
 
 				case 2:
-				if (!real_player.GetComponent<shared_functions>().shrinkEnabled){
+				if (!guy.GetComponent<shared_functions>().shrinkEnabled){
 
-					real_player.GetComponent<shared_functions>().shrinkEnabled = true;
+					guy.GetComponent<shared_functions>().shrinkEnabled = true;
 				
-					if (!real_player.GetComponent<shared_functions>().REAL_PLAYER){
+					if (!guy.GetComponent<shared_functions>().REAL_PLAYER){
 						//FOOLISH AI
-						real_player.GetComponent<shared_functions>().AI_controller.GetComponent<simpleAI>().reset_mind();
+						guy.GetComponent<shared_functions>().AI_controller.GetComponent<simpleAI>().reset_mind();
 					}
 
-					real_player.GetComponent<powerupCTR>().undoPerk();
-					real_player.GetComponent<powerupCTR>().myperk_ = -1;
-					real_player.GetComponent<powerupCTR>().StopAllCoroutines();
+					guy.GetComponent<powerupCTR>().undoPerk();
+					guy.GetComponent<powerupCTR>().myperk_ = -1;
+					guy.GetComponent<powerupCTR>().StopAllCoroutines();
 
 					//Speed on.
-					real_player.GetComponent<player_local_hunting>().set_jumpheight(3.5f);
-					real_player.GetComponent<player_local_hunting>().set_movespeed_(2.0f);
+					guy.GetComponent<player_local_hunting>().set_jumpheight(3.5f);
+					guy.GetComponent<player_local_hunting>().set_movespeed_(2.0f);
 
 					//stiffen shoulder.
-					real_player.GetComponent<shared_functions>().mycreature.GetComponent<cubeParent>().stiffenShoulder();
-					real_player.GetComponent<weaponCTR>().petrifiedShoulder = false;
+					guy.GetComponent<shared_functions>().mycreature.GetComponent<cubeParent>().stiffenShoulder();
+					guy.GetComponent<weaponCTR>().petrifiedShoulder = false;
 
 					//get rid of weapon.
-					Destroy(real_player.GetComponent<weaponCTR>().weaponModel);
-					real_player.GetComponent<weaponCTR>().myWeapon = -1;
-					real_player.GetComponent<weaponCTR>().StopAllCoroutines();
+					Destroy(guy.GetComponent<weaponCTR>().weaponModel);
+					guy.GetComponent<weaponCTR>().myWeapon = -1;
+					guy.GetComponent<weaponCTR>().StopAllCoroutines();
 
-					if (real_player.GetComponent<shared_functions>().localPlayer){
-						real_player.GetComponent<player_local_hunting>().zoom(false, true);
+					if (guy.GetComponent<shared_functions>().localPlayer){
+						guy.GetComponent<player_local_hunting>().zoom(false, true);
 						GetComponent<Map_Control>().perklord.GetComponent<perkmaster>().HideLocalPerk();
 						GetComponent<Map_Control>().perklord.GetComponent<perkmaster>().wepSplash.PlayQueued("HIDEWEP");
 						GetComponent<Map_Control>().perklord.GetComponent<perkmaster>().update_ammo_visuals(-69,0);
@@ -438,17 +438,17 @@ public class GameplayGod : MonoBehaviour {
 						GetComponent<Map_Control>().perklord.GetComponent<perkmaster>().StartLocalShrink();
 					}
 
-					real_player.GetComponent<shared_functions>().mycreature.transform.localScale = Vector3.one*0.3f;
-					if (real_player.GetComponent<shared_functions>().localPlayer){
-						real_player.GetComponent<shared_functions>().mycreature.transform.localPosition = (real_player.GetComponent<shared_functions>().mycreature.GetComponent<cubeParent>().height*0.3f)*Vector3.up;
-						real_player.GetComponent<shared_functions>().resetCam(0, true, true);
+					guy.GetComponent<shared_functions>().mycreature.transform.localScale = Vector3.one*0.3f;
+					if (guy.GetComponent<shared_functions>().localPlayer){
+						guy.GetComponent<shared_functions>().mycreature.transform.localPosition = (guy.GetComponent<shared_functions>().mycreature.GetComponent<cubeParent>().height*0.3f)*Vector3.up;
+						guy.GetComponent<shared_functions>().resetCam(0, true, true);
 					}
 				}
 				break;
 
 				case 1:
 				
-				if (real_player.GetComponent<shared_functions>().localPlayer){
+				if (guy.GetComponent<shared_functions>().localPlayer){
 					if (try_polarizer_achieve != null){
 						StopCoroutine(try_polarizer_achieve);
 					}
@@ -456,8 +456,8 @@ public class GameplayGod : MonoBehaviour {
 					StartCoroutine(try_polarizer_achieve);
 				}
 
-				real_player.GetComponent<shared_functions>().polarizerEnabled = true;
-				real_player.GetComponent<shared_functions>().polarizerKiller = packet[3];
+				guy.GetComponent<shared_functions>().polarizerEnabled = true;
+				guy.GetComponent<shared_functions>().polarizerKiller = packet[3];
 				break;
 		
 			}
@@ -489,9 +489,9 @@ public class GameplayGod : MonoBehaviour {
 				GameObject[] getted_coinzzz = GameObject.FindGameObjectsWithTag("Coin_");
 
 				//delete the coin
-				foreach(GameObject ggg in getted_coinzzz){
-					if (ggg.GetComponent<coinInstance_unstable>().coinIndex == packet[2]){
-						Destroy(ggg);
+				foreach(GameObject coin in getted_coinzzz){
+					if (coin.GetComponent<coinInstance_unstable>().coinIndex == packet[2]){
+						Destroy(coin);
 
 						byte[] packet_id = new byte[]{6, packet[2], packet[3]};
 						GameObject.FindGameObjectWithTag("netManage").GetComponent<GameplayGod>().net_toAll(14, true, packet_id);
@@ -508,12 +508,12 @@ public class GameplayGod : MonoBehaviour {
 				GameObject[] coinies = GameObject.FindGameObjectsWithTag("Coin_");
 
 				//delete the coin
-				foreach(GameObject ggg in coinies){
-					if (ggg.GetComponent<coinInstance_unstable>().coinIndex == packet[2]){
+				foreach(GameObject coin in coinies){
+					if (coin.GetComponent<coinInstance_unstable>().coinIndex == packet[2]){
 						GameObject part = (GameObject)Instantiate(GetComponent<Map_Control>().coinParticle);
-						part.transform.position = ggg.transform.position;
+						part.transform.position = coin.transform.position;
 					
-						Destroy(ggg);
+						Destroy(coin);
 						break;
 					}
 				}
@@ -573,12 +573,12 @@ public class GameplayGod : MonoBehaviour {
 			//zombiesss
 			bool is_local_player = (packet[1] == GetComponent<Map_Control>().localPlayerNumber);
 			GameObject guy = get_corresponding_player(packet[1]);
-			GameObject figerIdon = (GameObject)Instantiate(GetComponent<Map_Control>().zombieParticle);
+			GameObject infection = (GameObject)Instantiate(GetComponent<Map_Control>().zombieParticle);
 
 			if (guy != null){
 
-				figerIdon.transform.position = guy.GetComponent<shared_functions>().mycreature.transform.position;
-				figerIdon.transform.parent = guy.transform;
+				infection.transform.position = guy.GetComponent<shared_functions>().mycreature.transform.position;
+				infection.transform.parent = guy.transform;
 
 				guy.GetComponent<shared_functions>().isZombie = true;
 				guy.GetComponent<shared_functions>().HEALTH_ = 40;
@@ -628,15 +628,15 @@ public class GameplayGod : MonoBehaviour {
 			DeserializeCreature(this.SubArray<Byte> (packet, 1, packet.Length-1));
 
 		}else if (packet[0] == 26){ //delete player creature.
-			string obj_ = DeserializeObject<string>(this.SubArray<Byte> (packet, 1, packet.Length-1));
+			string creature_name = DeserializeObject<string>(this.SubArray<Byte> (packet, 1, packet.Length-1));
 
 			//delete the creature objects here.
-			Camera.main.GetComponent<mainMenu_ctr>().customcreatures_addremove(1, obj_);
-			delete_customCreature_(obj_);
+			Camera.main.GetComponent<mainMenu_ctr>().customcreatures_addremove(1, creature_name);
+			delete_customCreature_(creature_name);
 
 		}else if (packet[0] == 27){
-			string obj_ = DeserializeObject<string>(this.SubArray<Byte> (packet, 1, packet.Length-1));
-			GetComponent<Extra_Control>().tickets_recieve_ack((uint)(ulong)steamIDRemote, obj_);
+			string creature_name = DeserializeObject<string>(this.SubArray<Byte> (packet, 1, packet.Length-1));
+			GetComponent<Extra_Control>().tickets_recieve_ack((uint)(ulong)steamIDRemote, creature_name);
 
 		}else if (packet[0] == 28){
 			byte[] msg1 = new byte[1];
@@ -674,16 +674,16 @@ public class GameplayGod : MonoBehaviour {
 				SteamUserStats.StoreStats();
 			}
 		}else if (packet[0] == 32){ //receive unshrink(2).
-			GameObject real_player = get_corresponding_player(packet[1]);
-			if (real_player == null){return;}
-			real_player.GetComponent<shared_functions>().shrinkEnabled = false;
+			GameObject guy = get_corresponding_player(packet[1]);
+			if (guy == null){return;}
+			guy.GetComponent<shared_functions>().shrinkEnabled = false;
 
-			real_player.GetComponent<player_local_hunting>().reset_speed_and_jump_();
-			real_player.GetComponent<shared_functions>().mycreature.transform.localScale = Vector3.one;
+			guy.GetComponent<player_local_hunting>().reset_speed_and_jump_();
+			guy.GetComponent<shared_functions>().mycreature.transform.localScale = Vector3.one;
 
-			if (real_player.GetComponent<shared_functions>().localPlayer){
-				real_player.GetComponent<shared_functions>().mycreature.transform.localPosition = real_player.GetComponent<shared_functions>().mycreature.GetComponent<cubeParent>().height*Vector3.up;
-				real_player.GetComponent<shared_functions>().resetCam(0, true, true);
+			if (guy.GetComponent<shared_functions>().localPlayer){
+				guy.GetComponent<shared_functions>().mycreature.transform.localPosition = guy.GetComponent<shared_functions>().mycreature.GetComponent<cubeParent>().height*Vector3.up;
+				guy.GetComponent<shared_functions>().resetCam(0, true, true);
 			}
 		}else if (packet[0] == 33){//transform update for AI guy.
 			GetComponent<Map_Control>().Deserialize_AI_Transform(this.SubArray<Byte> (packet, 1, packet.Length-1), 0);
@@ -859,10 +859,10 @@ public class GameplayGod : MonoBehaviour {
 		return Path.GetFullPath(path).StartsWith(root, StringComparison.Ordinal);
 	}
 
-	private IEnumerator DeserializeCreature_p2(GameObject new_creature, string le_path, string filename){
+	private IEnumerator DeserializeCreature_p2(GameObject new_creature, string creature_path, string filename){
 		yield return new WaitForSeconds(0.1f);
 
-		new_creature.name = le_path;
+		new_creature.name = creature_path;
 		
 		Texture2D tex = GameObject.FindGameObjectWithTag("jesus").GetComponent<morpher>().snap_screenshot(new_creature);
 		Sprite snapshot = Sprite.Create(tex, new Rect(0.0f,0.0f, (float)tex.width, (float)tex.height), new Vector2(0.5f,0.5f));
@@ -882,7 +882,7 @@ public class GameplayGod : MonoBehaviour {
 		//add to lists.
 		Camera.main.GetComponent<mainMenu_ctr>().customcreatures_addremove(0, filename);
 		customCreatures_name.Add(filename);
-		customCreatures_extensions.Add(le_path);
+		customCreatures_paths.Add(creature_path);
 		customCreatures_sprites.Add(snapshot);
 		customCreatures_objects.Add(new_creature);
 		customCreatures_buttons.Add(new_button);
@@ -897,29 +897,29 @@ public class GameplayGod : MonoBehaviour {
 	}
 
 	public void delete_customCreature_(string the_name){
-		int gg = customCreatures_name.IndexOf(the_name);
+		int index = customCreatures_name.IndexOf(the_name);
 		
-		if (gg == -1){return;}
+		if (index == -1){return;}
 		
-		File.Delete(customCreatures_extensions[gg]);
+		File.Delete(customCreatures_paths[index]);
 
 		GameObject.FindGameObjectWithTag("jesus").GetComponent<saverLoader>().creatureNames.Remove(the_name);
-		GameObject.FindGameObjectWithTag("jesus").GetComponent<saverLoader>().creatureParents.Remove(customCreatures_objects[gg]);
-		GameObject.FindGameObjectWithTag("jesus").GetComponent<saverLoader>().buttons_.Remove(customCreatures_buttons[gg]);
-		GameObject.FindGameObjectWithTag("jesus").GetComponent<saverLoader>().creatureSprites.Remove(customCreatures_sprites[gg]);
+		GameObject.FindGameObjectWithTag("jesus").GetComponent<saverLoader>().creatureParents.Remove(customCreatures_objects[index]);
+		GameObject.FindGameObjectWithTag("jesus").GetComponent<saverLoader>().buttons_.Remove(customCreatures_buttons[index]);
+		GameObject.FindGameObjectWithTag("jesus").GetComponent<saverLoader>().creatureSprites.Remove(customCreatures_sprites[index]);
 
 		Debug.Log(Time.time +" deleted " + the_name);
 
-		Destroy(customCreatures_objects[gg]);
-		Destroy(customCreatures_buttons[gg]);
-		Destroy(customCreatures_sprites[gg]);
+		Destroy(customCreatures_objects[index]);
+		Destroy(customCreatures_buttons[index]);
+		Destroy(customCreatures_sprites[index]);
 
 		//remove from all my custom lists
-		customCreatures_objects.RemoveAt(gg); 
-		customCreatures_name.RemoveAt(gg);
-		customCreatures_sprites.RemoveAt(gg);
-		customCreatures_buttons.RemoveAt(gg);
-		customCreatures_extensions.RemoveAt(gg);
+		customCreatures_objects.RemoveAt(index); 
+		customCreatures_name.RemoveAt(index);
+		customCreatures_sprites.RemoveAt(index);
+		customCreatures_buttons.RemoveAt(index);
+		customCreatures_paths.RemoveAt(index);
 	}
 
 	public T[] SubArray<T>(T[] data, int index, int length) {
