@@ -54,7 +54,7 @@ public class Diving_playerScr : MonoBehaviour {
 				);
 
 				byte[] info = new byte[2];
-				info [0] = (byte)9;
+				info [0] = 9;
 				info [1] = (byte)GameObject.FindGameObjectWithTag ("netManage").GetComponent < Map_Control > ().localPlayerNumber;
 				GameObject.FindGameObjectWithTag ("netManage").GetComponent < GameplayGod > ().net_toAll (14, false, info);
 			}

@@ -80,14 +80,14 @@ public class FloorController2 : MonoBehaviour
 				// Uses fixedDeltaTime in LateUpdate, so the easing rate does not change with frame
 				// rate.
 				floorObjects[i].transform.position = Vector3.Lerp(floorObjects[i].transform.position,
-					new Vector3(Mathf.Floor(i/4 )*1.5f,-10,(i%4)*1.5f),Time.fixedDeltaTime*2f);
+					new Vector3((i/4)*1.5f,-10,(i%4)*1.5f),Time.fixedDeltaTime*2f);
 			}
 
 			if (doSnap) {
 				doSnap = false;
 				for (int i = 0; i < 16; i++) {
 					floorObjects[i].transform.position = new Vector3(
-													Mathf.Floor(i/4 )*1.5f,-10,(i%4)*1.5f);
+													(i/4)*1.5f,-10,(i%4)*1.5f);
 				}
 				isBuilding = false;
 				// Only the host picks drops and coins; clients receive them through network
@@ -123,7 +123,7 @@ public class FloorController2 : MonoBehaviour
 		int flash=0;
 		//flash materials
 		while (flash < 7) {
-			bool mat = (flash % 2 == 0) ? true : false;
+			bool mat = flash % 2 == 0;
 			floorObjects[a].transform.Find("flash").gameObject.SetActive(mat);
 			floorObjects[b].transform.Find("flash").gameObject.SetActive(mat);
 			yield return new WaitForSeconds(0.3f);
@@ -149,11 +149,11 @@ public class FloorController2 : MonoBehaviour
 		// Seven rounds each remove two tiles, so 14 of 16 are dropped; the pool must hold at least
 		// two each round.
 		while (rep < 7) {
-			int a_index = (int)Mathf.Floor( UnityEngine.Random.Range(0,liveNodes.Count));
+			int a_index = UnityEngine.Random.Range(0,liveNodes.Count);
 			int a = liveNodes[a_index];
 			liveNodes.RemoveAt(a_index);
 
-			int b_index = (int)Mathf.Floor(UnityEngine.Random.Range(0,liveNodes.Count));
+			int b_index = UnityEngine.Random.Range(0,liveNodes.Count);
 			int b = liveNodes[b_index];
 			liveNodes.RemoveAt(b_index);
 
@@ -182,7 +182,7 @@ public class FloorController2 : MonoBehaviour
 			for (int i = 0; i < numCoins; i++) {
 
 				//pick a random available tile
-				int a_index = (int)Mathf.Floor( UnityEngine.Random.Range(0,liveNodes.Count));
+				int a_index = UnityEngine.Random.Range(0,liveNodes.Count);
 				int a = liveNodes[a_index];
 				Vector3 offset = new Vector3(UnityEngine.Random.Range(-0.3f,0.3f),
 											UnityEngine.Random.Range(0f,0.3f),

@@ -349,7 +349,7 @@ public class GameplayGod : MonoBehaviour {
 				}
 			}
 			
-			GetComponent<Map_Control>().on_player_death(packet[1], packet[2], packet[3] == 1 ? true : false, false, packet[4]);
+			GetComponent<Map_Control>().on_player_death(packet[1], packet[2], packet[3] == 1, false, packet[4]);
 		}else if (packet[0] == 12){ //respawn
 
 			//temp stuff for respawning.			
@@ -494,7 +494,7 @@ public class GameplayGod : MonoBehaviour {
 						Destroy(coin);
 
 						byte[] packet_id = new byte[]{6, packet[2], packet[3]};
-						GameObject.FindGameObjectWithTag("netManage").GetComponent<GameplayGod>().net_toAll(14, true, packet_id);
+						net_toAll(14, true, packet_id);
 						break;
 					}
 				}
@@ -668,8 +668,7 @@ public class GameplayGod : MonoBehaviour {
 			pregame_fade.GetComponent<pregame_fade_scr>().increaseEXP();
 
 		}else if (packet[0] == 31){ //achievement 1: on haunt, you rain on yoself.
-			byte neverr = packet[1];
-			if (neverr == 1){
+			if (packet[1] == 1){
 				SteamUserStats.SetAchievement("achieve_firecrack");
 				SteamUserStats.StoreStats();
 			}
@@ -708,12 +707,12 @@ public class GameplayGod : MonoBehaviour {
 
 		string the_file = inp_stm.ReadToEnd();
 		inp_stm.Close();
-		byte[] msg1 = GetComponent<GameplayGod>().SerializeCreature(filename, the_file);
-		GetComponent<GameplayGod>().net_toOne(25, msg1, true, steamIDRemote);
+		byte[] msg1 = SerializeCreature(filename, the_file);
+		net_toOne(25, msg1, true, steamIDRemote);
 
 		GetComponent<Extra_Control>().ticket_theuser_.Add((uint)(ulong)steamIDRemote);
 		GetComponent<Extra_Control>().ticket_thefile_.Add(filename);
-		GetComponent<Extra_Control>().ticket_playername_.Add(GetComponent<GameplayGod>().lobby_names_[getPlayerIndex(steamIDRemote)]);
+		GetComponent<Extra_Control>().ticket_playername_.Add(lobby_names_[getPlayerIndex(steamIDRemote)]);
 	}
 
 	//the map that packet 2 named has loaded: a slot for each player and bot, mine at my lobby index;
@@ -865,7 +864,7 @@ public class GameplayGod : MonoBehaviour {
 		new_creature.name = creature_path;
 		
 		Texture2D tex = GameObject.FindGameObjectWithTag("jesus").GetComponent<morpher>().snap_screenshot(new_creature);
-		Sprite snapshot = Sprite.Create(tex, new Rect(0.0f,0.0f, (float)tex.width, (float)tex.height), new Vector2(0.5f,0.5f));
+		Sprite snapshot = Sprite.Create(tex, new Rect(0.0f,0.0f, tex.width, tex.height), new Vector2(0.5f,0.5f));
 		
 		GameObject.FindGameObjectWithTag("jesus").GetComponent<saverLoader>().creatureParents.Add(new_creature);
 		GameObject.FindGameObjectWithTag("jesus").GetComponent<saverLoader>().creatureNames.Add(filename);
@@ -892,8 +891,8 @@ public class GameplayGod : MonoBehaviour {
 		new_button.GetComponent<bubbleMouseover>().die = false;
 
 		//send off a ticket to the server that i have this shit, then when people want it, they'll be added onto the queue.
-		byte[] msg1 = GetComponent<GameplayGod>().SerializeObject<string>(filename);
-		GetComponent<GameplayGod>().net_toOne(27, msg1, true, SteamMatchmaking.GetLobbyOwner((CSteamID)GetComponent<lobbyGod>().current_lobbyID));
+		byte[] msg1 = SerializeObject<string>(filename);
+		net_toOne(27, msg1, true, SteamMatchmaking.GetLobbyOwner((CSteamID)GetComponent<lobbyGod>().current_lobbyID));
 	}
 
 	public void delete_customCreature_(string the_name){

@@ -275,7 +275,7 @@ public class inventoryController : MonoBehaviour {
 		int digits = totalslots * 17;
 		
 		//generate a seed
-		int seed = (int)Random.Range(1, 20000);
+		int seed = Random.Range(1, 20000);
 		Steamworks.SteamUserStats.SetStat("IVK", seed);
 		Steamworks.SteamUserStats.StoreStats();
 		Random.seed = (int)( (uint)seed + (ulong)Steamworks.SteamUser.GetSteamID() );

@@ -92,8 +92,8 @@ public class loadControl : MonoBehaviour {
 			GameObject temp = (GameObject)Instantiate(loadButton_type);
 			temp.transform.parent = GameObject.FindGameObjectWithTag("netManage").GetComponent<Extra_Control>().loadWindow_canvas;
 			temp.transform.localRotation = Quaternion.identity;
-			temp.transform.localPosition = new Vector3(-223f, 73.5f, 0) + (float)(w_offset * (float)(a % 4))*Vector3.right +
-				h_offset * (Mathf.Floor(a/4))*Vector3.down;
+			temp.transform.localPosition = new Vector3(-223f, 73.5f, 0) + w_offset * (a % 4)*Vector3.right +
+				h_offset * (a/4)*Vector3.down;
 			temp.transform.localScale = new Vector3(0.22f, 0.19f, 1f);
 			
 			temp.GetComponent<loadButtonScr>().index = a;
